@@ -1,0 +1,37 @@
+using UnityEngine;
+
+namespace Aurelion
+{
+	/// <summary>
+	/// Freezes every animation state on this object at a fixed time.
+	/// </summary>
+	class AnimStatePause : MonoBehaviour
+	{
+		private Animation anim;
+		public float time;
+
+		void Start()
+		{
+			Animation anims = GetComponent<Animation>();
+			anim = anims;
+			foreach (AnimationState anim in anims)
+            {
+				time = anim.length / 2;
+			}
+		}
+		/// <summary>
+		/// Each physics step pins every state to the last clip's midpoint, which holds the pose
+		/// still.
+		/// </summary>
+		private void FixedUpdate()
+		{
+			if (anim)
+			{
+				foreach (AnimationState anim in anim)
+				{
+					anim.time = time;
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,134 @@
+using System;
+using UnityEngine;
+using RoR2;
+using EntityStates;
+using R2API;
+using R2API.Utils;
+
+namespace Aurelion
+{
+	// Token: 0x02000017 RID: 23
+	internal class FlyMain : FlyState
+	{
+
+		// Token: 0x060000B4 RID: 180 RVA: 0x00004B88 File Offset: 0x00002D88
+		public override void OnEnter()
+		{
+			base.OnEnter();
+			// Looks up the VectorPID whose customName is "torquePID". If none exists this stays
+			// null and FixedUpdate skips the gain change.
+			this.torque = Array.Find<VectorPID>(base.gameObject.GetComponents<VectorPID>(), (VectorPID element) => element.customName == "torquePID");
+		}
+
+		// Token: 0x060000B5 RID: 181 RVA: 0x00004BC0 File Offset: 0x00002DC0
+		public override void PerformInputs()
+		{
+			if (base.isAuthority)
+			{
+				if (this.inputBank)
+				{
+					if (this.rigidbodyMotor)
+					{
+						// The input direction is scaled by move speed, so the motor receives a
+						// velocity target.
+						this.rigidbodyMotor.moveVector = this.inputBank.moveVector * this.characterBody.moveSpeed;
+						if (this.modelAnimator)
+						{
+							this.modelAnimator.SetFloat(FlyState.flyRate, Vector3.Magnitude(this.rigidbodyMotor.rigid.velocity));
+						}
+					}
+					// Outside flight the body turns toward the aim ray. While the flight buff is
+					// active, aimDirection is left untouched.
+					if (this.rigidbodyDirection && !this.inFlight)
+					{
+						this.rigidbodyDirection.aimDirection = base.GetAimRay().direction;
+					}
+					// Skill inputs count as received while held, so skills re-trigger whenever
+					// they become ready.
+					this.skill1InputReceived = this.inputBank.skill1.down;
+					this.skill2InputReceived = this.inputBank.skill2.down;
+					this.skill3InputReceived = this.inputBank.skill3.down;
+					this.skill4InputReceived = this.inputBank.skill4.down;
+				}
+				if (this.skillLocator)
+				{
+					if (this.skill1InputReceived && this.skillLocator.primary && base.CanExecuteSkill(this.skillLocator.primary))
+					{
+						this.skillLocator.primary.ExecuteIfReady();
+					}
+					if (this.skill2InputReceived && this.skillLocator.secondary && base.CanExecuteSkill(this.skillLocator.secondary))
+					{
+						this.skillLocator.secondary.ExecuteIfReady();
+					}
+					if (this.skill3InputReceived && this.skillLocator.utility && base.CanExecuteSkill(this.skillLocator.utility))
+					{
+						this.skillLocator.utility.ExecuteIfReady();
+					}
+					if (this.skill4InputReceived && this.skillLocator.special && base.CanExecuteSkill(this.skillLocator.special))
+					{
+						this.skillLocator.special.ExecuteIfReady();
+					}
+				}
+			}
+		}
+
+		// Token: 0x1700003C RID: 60
+		// (get) Token: 0x060000B6 RID: 182 RVA: 0x00004DE4 File Offset: 0x00002FE4
+		private bool isSprinting
+		{
+			get
+			{
+				return base.characterBody ? base.characterBody.isSprinting : false;
+			}
+		}
+
+		// Token: 0x1700003D RID: 61
+		// (get) Token: 0x060000B7 RID: 183 RVA: 0x00004E04 File Offset: 0x00003004
+		private bool inFlight
+		{
+			get
+			{
+				return base.characterBody ? base.characterBody.HasBuff(Prefabs.flight) : false;
+			}
+		}
+
+		// Token: 0x060000B8 RID: 184 RVA: 0x00004E28 File Offset: 0x00003028
+		public override void FixedUpdate()
+		{
+			base.FixedUpdate();
+			if (base.isAuthority && this.rigidbodyMotor && this.inputBank)
+			{
+				// The OR latches sprint. A single press keeps sprint requested for the rest of
+				// this state, because nothing here clears it.
+				this.sprintInputReceived |= this.inputBank.sprint.down;
+				bool flag = this.sprintInputReceived;
+				// Sprint is dropped at a move vector magnitude of 0.5 or less, so hovering in
+				// place never counts as sprinting.
+				if (this.rigidbodyMotor.moveVector.magnitude <= 0.5f)
+				{
+					flag = false;
+				}
+				this.characterBody.isSprinting = flag;
+			}
+			if (this.modelAnimator)
+			{
+				Vector3 a = this.inputBank ? this.inputBank.moveVector : Vector3.zero;
+				bool flag2 = a != Vector3.zero && this.characterBody.moveSpeed > Mathf.Epsilon;
+				this.modelAnimator.SetBool("isMoving", flag2);
+				this.modelAnimator.SetBool("isSprinting", this.isSprinting);
+			}
+			if (this.torque)
+			{
+				// Torque gain grows with move speed. For example, speed 7 gives 3 + 0.35 = 3.35,
+				// and speed 14 gives 3.7.
+				this.torque.gain = 3f + moveSpeedStat * 0.05f;
+			}
+		}
+
+		// Token: 0x040000A9 RID: 169
+		private VectorPID torque;
+
+		// Token: 0x040000AA RID: 170
+		private bool sprintInputReceived;
+	}
+}
