@@ -174,7 +174,7 @@ namespace Aurelion
 			// Stardust is counted as a hidden item that no tier drops. The stacked stardust buff
 			// mirrors the count.
 			star = ScriptableObject.CreateInstance<ItemDef>();
-			star.name = "AurelionStar";
+			star.name = "AurelionStardust";
 			star.hidden = true;
 			star.tier = ItemTier.NoTier;
 			ContentAddition.AddItemDef(star);

@@ -466,6 +466,7 @@ namespace RoR2
             {
                 return;
             }
+            TakeDamageForce(damageInfo);
             float amount = damageInfo.crit ? damageInfo.damage * 2f : damageInfo.damage;
             health -= amount;
             string attacker = damageInfo.attacker ? damageInfo.attacker.name : "nobody";
@@ -775,7 +776,7 @@ namespace RoR2
             foreach (RaycastHit hit in Physics.SphereCastAll(new Ray(origin, direction), radius, maxDistance, LayerIndex.entityPrecise.mask | stopperMask))
             {
                 HurtBox hurtBox = HurtBox.Of(hit.collider);
-                if (!hurtBox && (stopperMask & 1 << hit.collider.gameObject.layer) != 0)
+                if (!hurtBox && hit.distance > 0f && (stopperMask & 1 << hit.collider.gameObject.layer) != 0)
                 {
                     end = hit.point;
                     break;
