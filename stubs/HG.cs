@@ -5,17 +5,9 @@ namespace HG
 {
     public static partial class CollectionPool<TElement, TCollection> where TCollection : ICollection<TElement>, new()
     {
-        private static readonly Stack<TCollection> pool = new Stack<TCollection>();
-
         public static TCollection RentCollection()
         {
-            return pool.Count > 0 ? pool.Pop() : new TCollection();
-        }
-
-        public static void ReturnCollection(TCollection collection)
-        {
-            collection.Clear();
-            pool.Push(collection);
+            return new TCollection();
         }
     }
 }

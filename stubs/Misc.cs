@@ -34,8 +34,6 @@ namespace Rewired
             Engine.AfterStep += () => pressed.Clear();
         }
 
-        public bool GetButton(int actionId) => held.Contains(actionId);
-
         public bool GetButtonDown(int actionId) => pressed.Contains(actionId);
 
         public void SetButton(int actionId, bool down)

@@ -33,8 +33,7 @@ namespace R2API
     {
         public partial class StatHookEventArgs : EventArgs
         {
-            public float baseDamageAdd, damageMultAdd, attackSpeedMultAdd, moveSpeedMultAdd;
-            public float critAdd, baseHealthAdd, healthMultAdd, baseRegenAdd, armorAdd;
+            public float damageMultAdd;
         }
 
         public delegate void StatHookEventHandler(CharacterBody sender, StatHookEventArgs args);

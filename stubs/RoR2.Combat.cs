@@ -40,15 +40,6 @@ namespace RoR2
         NoTier
     }
 
-    public enum ItemTag
-    {
-        Any,
-        AIBlacklist,
-        WorldUnique,
-        CannotCopy,
-        CannotSteal
-    }
-
     public enum HullClassification
     {
         Human,
@@ -118,11 +109,8 @@ namespace RoR2
 
     public partial class BuffDef : ScriptableObject
     {
-        public Color buffColor;
         public bool canStack;
         public bool isDebuff;
-        public bool isHidden;
-        public Sprite iconSprite;
         public BuffIndex buffIndex = BuffIndex.None;
     }
 
@@ -130,11 +118,7 @@ namespace RoR2
     {
         public string nameToken;
         public ItemTier tier;
-        public ItemTier deprecatedTier;
         public bool hidden;
-        public bool canRemove = true;
-        public ItemTag[] tags = new ItemTag[0];
-        public Sprite pickupIconSprite;
         public ItemIndex itemIndex = ItemIndex.None;
     }
 
@@ -180,11 +164,6 @@ namespace RoR2
             int total = GetItemCount(itemDef) + count;
             items[itemDef.itemIndex] = total;
             Engine.Report("item", name + " " + itemDef.name + " x" + total);
-        }
-
-        public void RemoveItem(ItemDef itemDef, int count = 1)
-        {
-            GiveItem(itemDef, -Math.Min(count, GetItemCount(itemDef)));
         }
     }
 
@@ -339,13 +318,13 @@ namespace RoR2
         {
             var args = R2API.RecalculateStatsAPI.GetArgs(this);
             float levels = level - 1f;
-            damage = (baseDamage + levelDamage * levels + args.baseDamageAdd) * (1f + args.damageMultAdd);
-            attackSpeed = (baseAttackSpeed + levelAttackSpeed * levels) * (1f + args.attackSpeedMultAdd);
-            moveSpeed = (baseMoveSpeed + levelMoveSpeed * levels) * (1f + args.moveSpeedMultAdd) * (sprinting ? sprintingSpeedMultiplier : 1f);
-            crit = baseCrit + levelCrit * levels + args.critAdd;
-            maxHealth = (baseMaxHealth + levelMaxHealth * levels + args.baseHealthAdd) * (1f + args.healthMultAdd);
-            regen = baseRegen + levelRegen * levels + args.baseRegenAdd;
-            armor = baseArmor + levelArmor * levels + args.armorAdd;
+            damage = (baseDamage + levelDamage * levels) * (1f + args.damageMultAdd);
+            attackSpeed = baseAttackSpeed + levelAttackSpeed * levels;
+            moveSpeed = (baseMoveSpeed + levelMoveSpeed * levels) * (sprinting ? sprintingSpeedMultiplier : 1f);
+            crit = baseCrit + levelCrit * levels;
+            maxHealth = baseMaxHealth + levelMaxHealth * levels;
+            regen = baseRegen + levelRegen * levels;
+            armor = baseArmor + levelArmor * levels;
         }
 
         public bool RollCrit()

@@ -43,10 +43,9 @@ namespace RoR2
 
     public partial class SurvivorDef : ScriptableObject
     {
-        public string cachedName, displayNameToken, descriptionToken, outroFlavorToken, mainEndingEscapeFailureFlavorToken;
+        public string cachedName, displayNameToken, descriptionToken;
         public GameObject bodyPrefab, displayPrefab;
         public Color primaryColor;
-        public float desiredSortPosition;
         public UnlockableDef unlockableDef;
         public bool hidden;
     }

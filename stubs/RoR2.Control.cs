@@ -72,7 +72,6 @@ namespace RoR2
 
         public CharacterBody GetBody() => body;
 
-        public GameObject GetBodyObject() => body ? body.gameObject : null;
 
         public CharacterBody SpawnBody(Vector3 position, Quaternion rotation)
         {
@@ -328,8 +327,6 @@ namespace RoR2
         {
             public bool down, wasDown;
 
-            public bool justPressed => down && !wasDown;
-
             public bool justReleased => !down && wasDown;
 
             public void PushState(bool newState)
@@ -434,7 +431,6 @@ namespace RoR2
         public GenericSkill primary, secondary, utility, special;
         public PassiveSkill passiveSkill;
 
-        public GenericSkill[] allSkills => GetComponents<GenericSkill>();
 
         public partial struct PassiveSkill
         {

@@ -208,8 +208,6 @@ namespace RoR2
     public partial class BarrelInteraction : MonoBehaviour
     {
         public string displayNameToken;
-        public int goldReward;
-        public uint expReward;
         public bool opened;
 
         public bool Networkopened

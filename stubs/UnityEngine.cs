@@ -593,8 +593,6 @@ namespace UnityEngine
         }
 
         public Transform root => parentField == null ? this : parentField.root;
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
         public void SetParent(Transform newParent)
@@ -714,8 +712,6 @@ namespace UnityEngine
         public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
         public override bool Equals(object other) => other is Vector2 v && this == v;
         public override int GetHashCode() => x.GetHashCode() ^ y.GetHashCode() << 2;
-        public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-        public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
     }
 
     public struct Vector3
@@ -738,7 +734,6 @@ namespace UnityEngine
         public static Vector3 up => new Vector3(0, 1, 0);
         public static Vector3 down => new Vector3(0, -1, 0);
         public static Vector3 right => new Vector3(1, 0, 0);
-        public static Vector3 left => new Vector3(-1, 0, 0);
         public static Vector3 forward => new Vector3(0, 0, 1);
         public static Vector3 back => new Vector3(0, 0, -1);
 
@@ -758,16 +753,7 @@ namespace UnityEngine
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01(t);
         public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
         internal static Vector3 Divide(Vector3 a, Vector3 b) => new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z);
-        public static Vector3 ClampMagnitude(Vector3 v, float max) => v.magnitude > max ? v.normalized * max : v;
-        public static Vector3 Project(Vector3 v, Vector3 normal) => normal.sqrMagnitude < 1e-10f ? zero : normal * (Dot(v, normal) / normal.sqrMagnitude);
-        public static Vector3 ProjectOnPlane(Vector3 v, Vector3 normal) => v - Project(v, normal);
         public static float Angle(Vector3 a, Vector3 b) => Mathf.Acos(Mathf.Clamp(Dot(a.normalized, b.normalized), -1, 1)) * Mathf.Rad2Deg;
-
-        public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDelta)
-        {
-            var d = target - current;
-            return d.magnitude <= maxDelta || d.magnitude == 0 ? target : current + d / d.magnitude * maxDelta;
-        }
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
@@ -919,12 +905,6 @@ namespace UnityEngine
             return new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
         }
 
-        public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-        {
-            float angle = Angle(from, to);
-            return angle == 0 ? to : Slerp(from, to, maxDegreesDelta / angle);
-        }
-
         public static Quaternion operator *(Quaternion a, Quaternion b)
         {
             return new Quaternion(
@@ -948,13 +928,11 @@ namespace UnityEngine
         public const float PI = (float)Math.PI;
         public const float Deg2Rad = PI / 180;
         public const float Rad2Deg = 180 / PI;
-        public const float Infinity = float.PositiveInfinity;
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
         public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
         public static float Clamp01(float value) => Clamp(value, 0, 1);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
         public static float Abs(float f) => Math.Abs(f);
-        public static float Min(float a, float b) => Math.Min(a, b);
         public static float Max(float a, float b) => Math.Max(a, b);
         public static float Sqrt(float f) => (float)Math.Sqrt(f);
         public static float Sin(float f) => (float)Math.Sin(f);
@@ -962,19 +940,13 @@ namespace UnityEngine
         public static float Asin(float f) => (float)Math.Asin(f);
         public static float Acos(float f) => (float)Math.Acos(f);
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
-        public static float Pow(float f, float p) => (float)Math.Pow(f, p);
-        public static float Sign(float f) => f >= 0 ? 1 : -1;
-        public static bool Approximately(float a, float b) => Math.Abs(a - b) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), 1e-5f);
-        public static float MoveTowards(float current, float target, float maxDelta) => Math.Abs(target - current) <= maxDelta ? target : current + Math.Sign(target - current) * maxDelta;
     }
 
     public static class Random
     {
         static System.Random random = new System.Random(1);
-        public static void InitState(int seed) => random = new System.Random(seed);
         public static float value => (float)random.NextDouble();
         public static float Range(float min, float max) => min + value * (max - min);
-        public static int Range(int min, int max) => random.Next(min, max);
     }
 
     public static class Time
@@ -982,7 +954,6 @@ namespace UnityEngine
         public static float fixedDeltaTime { get; set; } = 1f / 60f;
         public static float deltaTime => fixedDeltaTime;
         public static float time { get; internal set; }
-        public static float fixedTime => time;
     }
 
     public struct Color
@@ -1047,14 +1018,6 @@ namespace UnityEngine
         Continuous
     }
 
-    public enum ForceMode
-    {
-        Force,
-        Impulse = 1,
-        VelocityChange = 2,
-        Acceleration = 5
-    }
-
     public partial class Rigidbody : Component
     {
         public Vector3 velocity, angularVelocity;
@@ -1069,17 +1032,6 @@ namespace UnityEngine
         {
             get => transform.position;
             set => transform.position = value;
-        }
-
-        public void MovePosition(Vector3 value) => transform.position = value;
-        public void MoveRotation(Quaternion value) => transform.rotation = value;
-
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-        {
-            velocity += mode == ForceMode.VelocityChange ? force
-                : mode == ForceMode.Impulse ? force / mass
-                : mode == ForceMode.Acceleration ? force * Time.fixedDeltaTime
-                : force / mass * Time.fixedDeltaTime;
         }
     }
 
@@ -1297,10 +1249,7 @@ namespace UnityEngine
         public void SetColor(string name, Color value) => properties[name] = value;
         public void SetFloat(string name, float value) => properties[name] = value;
         public void SetTexture(string name, Texture value) => properties[name] = value;
-        public Color GetColor(string name) => properties.TryGetValue(name, out var v) ? (Color)v : default;
-        public float GetFloat(string name) => properties.TryGetValue(name, out var v) ? (float)v : 0;
         public Texture GetTexture(string name) => properties.TryGetValue(name, out var v) ? (Texture)v : null;
-        public void EnableKeyword(string keyword) => keywords.Add(keyword);
         public void DisableKeyword(string keyword) => keywords.Remove(keyword);
         public bool IsKeywordEnabled(string keyword) => keywords.Contains(keyword);
     }
@@ -1345,10 +1294,8 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => parameters[name] = value;
         public void SetFloat(string name, float value) => parameters[name] = value;
         public void SetFloat(int id, float value) => parameters[hashes.TryGetValue(id, out var n) ? n : id.ToString()] = value;
-        public void SetInteger(string name, int value) => parameters[name] = value;
         public void SetTrigger(string name) => parameters[name] = true;
         public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
-        public float GetFloat(string name) => parameters.TryGetValue(name, out var v) && v is float f ? f : 0;
         public bool GetTrigger(string name) => GetBool(name);
 
         public int GetLayerIndex(string layerName)
@@ -1390,16 +1337,6 @@ namespace UnityEngine
             var curve = Linear(timeStart, valueStart, timeEnd, valueEnd);
             curve.smooth = true;
             return curve;
-        }
-
-        public float Evaluate(float time)
-        {
-            float t = Mathf.Clamp01((time - timeStart) / (timeEnd - timeStart));
-            if (smooth)
-            {
-                t = t * t * (3 - 2 * t);
-            }
-            return valueStart + (valueEnd - valueStart) * t;
         }
     }
 
@@ -1584,16 +1521,12 @@ namespace UnityEngine.Networking
 
     public partial class NetworkIdentity : MonoBehaviour
     {
-        public bool localPlayerAuthority, serverOnly;
-        public bool hasAuthority => true;
+        public bool localPlayerAuthority;
         public NetworkInstanceId netId => new NetworkInstanceId((uint)gameObject.GetInstanceID());
     }
 
     public partial class NetworkBehaviour : MonoBehaviour
     {
         public NetworkInstanceId netId => new NetworkInstanceId((uint)gameObject.GetInstanceID());
-        public bool hasAuthority => true;
-        public bool isServer => true;
-        public bool isClient => true;
     }
 }
