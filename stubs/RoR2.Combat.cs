@@ -240,8 +240,6 @@ namespace RoR2
         public float moveSpeed { get; private set; }
         public float crit { get; private set; }
         public float maxHealth { get; private set; }
-        public float regen { get; private set; }
-        public float armor { get; private set; }
 
         private T Link<T>(ref T cached) where T : Component
         {
@@ -323,8 +321,6 @@ namespace RoR2
             moveSpeed = (baseMoveSpeed + levelMoveSpeed * levels) * (sprinting ? sprintingSpeedMultiplier : 1f);
             crit = baseCrit + levelCrit * levels;
             maxHealth = baseMaxHealth + levelMaxHealth * levels;
-            regen = baseRegen + levelRegen * levels;
-            armor = baseArmor + levelArmor * levels;
         }
 
         public bool RollCrit()
