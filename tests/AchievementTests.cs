@@ -33,6 +33,13 @@ namespace Tests
             Assert.Equal(expected, Game.Lines[0]);
         }
 
+        static void Granted(Host host, string id, string unlockText)
+        {
+            Assert.Equal(new[] { $"AURELION_{id} granted" }, Game.Reports("achievement"));
+            Assert.Equal(new[] { unlockText }, Game.Reports("unlock"));
+            Assert.Contains($"ACHIEVEMENT_AURELION_{id}_UNLOCKABLE_ID", host.User.userProfile.unlocks);
+        }
+
         [Fact]
         public void FreeingTheLimboInteractableUnlocksTheSurvivor()
         {
@@ -43,9 +50,7 @@ namespace Tests
             Game.Lines.Clear();
             host.Execute("interact");
             Assert.True(barrel.opened);
-            Assert.Equal(new[] { "AURELION_SURVIVORUNLOCKABLE granted" }, Game.Reports("achievement"));
-            Assert.Equal(new[] { "Broken Shackles: Visit A Moment, Whole and free Aurelion Sol." }, Game.Reports("unlock"));
-            Assert.Contains("ACHIEVEMENT_AURELION_SURVIVORUNLOCKABLE_UNLOCKABLE_ID", host.User.userProfile.unlocks);
+            Granted(host, "SURVIVORUNLOCKABLE", "Broken Shackles: Visit A Moment, Whole and free Aurelion Sol.");
             Survivor(host, "survivor: Aurelion Sol (AurelionSolBody, display AurelionSolDisplay)");
         }
 
@@ -54,9 +59,7 @@ namespace Tests
         {
             var host = Game.Start();
             host.Execute("clear monsoon");
-            Assert.Equal(new[] { "AURELION_SKIN01UNLOCKABLE granted" }, Game.Reports("achievement"));
-            Assert.Equal(new[] { "Aurelion: Mastery: As Aurelion, beat the game or obliterate on Monsoon." }, Game.Reports("unlock"));
-            Assert.Contains("ACHIEVEMENT_AURELION_SKIN01UNLOCKABLE_UNLOCKABLE_ID", host.User.userProfile.unlocks);
+            Granted(host, "SKIN01UNLOCKABLE", "Aurelion: Mastery: As Aurelion, beat the game or obliterate on Monsoon.");
         }
 
         [Fact]
@@ -69,9 +72,7 @@ namespace Tests
             }
             Assert.Empty(Game.Reports("achievement"));
             host.Execute("minion");
-            Assert.Equal(new[] { "AURELION_SKIN02UNLOCKABLE granted" }, Game.Reports("achievement"));
-            Assert.Equal(new[] { "Aurelion: Carrier Ship: As Aurelion, have 10 or more drones at once." }, Game.Reports("unlock"));
-            Assert.Contains("ACHIEVEMENT_AURELION_SKIN02UNLOCKABLE_UNLOCKABLE_ID", host.User.userProfile.unlocks);
+            Granted(host, "SKIN02UNLOCKABLE", "Aurelion: Carrier Ship: As Aurelion, have 10 or more drones at once.");
         }
 
         [Fact]
@@ -81,9 +82,7 @@ namespace Tests
             Kill(host, "BrotherHurtBody");
             Assert.Empty(Game.Reports("achievement"));
             Kill(host, "MiniVoidRaidCrabBodyPhase3");
-            Assert.Equal(new[] { "AURELION_SKIN03UNLOCKABLE granted" }, Game.Reports("achievement"));
-            Assert.Equal(new[] { "Aurelion: Asserting Dominance: As Aurelion, defeat Mithrix and Voidling on Monsoon." }, Game.Reports("unlock"));
-            Assert.Contains("ACHIEVEMENT_AURELION_SKIN03UNLOCKABLE_UNLOCKABLE_ID", host.User.userProfile.unlocks);
+            Granted(host, "SKIN03UNLOCKABLE", "Aurelion: Asserting Dominance: As Aurelion, defeat Mithrix and Voidling on Monsoon.");
         }
 
         [Fact]

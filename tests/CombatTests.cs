@@ -21,8 +21,6 @@ namespace Tests
             }
         }
 
-        static string State(Host host, string machine) => host.Body.GetComponents<EntityStateMachine>().First(m => m.customName == machine).state.GetType().Name;
-
         static List<string> Hits(string victim) => Game.Reports("damage").Where(d => d.StartsWith("AurelionSolBody(Clone) hit " + victim + " for ")).Select(d => d.Substring(d.IndexOf(" for ") + 5)).ToList();
 
         static float Damage(string hit, string type)
@@ -49,7 +47,7 @@ namespace Tests
             Assert.Equal(new[] { "35 (IgniteOnHit)", "24 (IgniteOnHit)" }, Hits("Lemurian"));
             Assert.Contains("AurelionSolBody(Clone) fired aurelionPrimaryProjectile", Game.Reports("projectile"));
             Assert.Equal(51, Stars(host));
-            Assert.Equal("Idle", State(host, "Weapon"));
+            Assert.Equal("Idle", Game.State(host.Body, "Weapon"));
         }
 
         [Fact]
@@ -58,7 +56,7 @@ namespace Tests
             var host = Game.Start("1 1 0 0 0 0");
             var lemurian = Monster("Lemurian", 0, 2, 6);
             Run(host, "aim 0 2 6", "press skill1", "step 70");
-            Assert.Equal("AurelionNewPrimary", State(host, "Weapon"));
+            Assert.Equal("AurelionNewPrimary", Game.State(host.Body, "Weapon"));
             Assert.Contains(host.Body.GetComponentsInChildren<Transform>(), t => t.name == "aurelionFireBreathEffect(Clone)" && t.parent.name == "jawMuzzle");
             var hits = Hits("Lemurian");
             // 0.2 x 12 per tick; the eighth tick bursts for 12 x 1.5 and gives a stardust.
@@ -67,7 +65,7 @@ namespace Tests
             Assert.Equal(1, Stars(host));
             Assert.Equal(hits.Count - 9, lemurian.GetBuffCount(Buff("breath")));
             Run(host, "release skill1", "step 1");
-            Assert.Equal("Idle", State(host, "Weapon"));
+            Assert.Equal("Idle", Game.State(host.Body, "Weapon"));
             Assert.DoesNotContain(host.Body.GetComponentsInChildren<Transform>(), t => t.name == "aurelionFireBreathEffect(Clone)");
         }
 
@@ -138,7 +136,7 @@ namespace Tests
             var lemurian = Monster("Lemurian", 3, 1, 8, 10);
             Monster("Golem", 0, 1, 30);
             Run(host, "aim 0 0 6", "press skill2", "step 10");
-            Assert.Equal("AurelionNewSecondary", State(host, "Starsurge"));
+            Assert.Equal("AurelionNewSecondary", Game.State(host.Body, "Starsurge"));
             Run(host, "release skill2", "step 20");
             var sphere = Engine.FindLive<RadialForce>().Single();
             Assert.True(Vector3.Distance(sphere.transform.position, new Vector3(0, 0, 6)) < 0.5f);
@@ -192,7 +190,7 @@ namespace Tests
             Assert.Empty(Hits("Beetle"));
             Run(host, "step 20");
             Assert.Contains("AurelionSolBody(Clone) Slide: NewSpecialEnd", Game.Reports("state"));
-            Assert.Equal("Idle", State(host, "Slide"));
+            Assert.Equal("Idle", Game.State(host.Body, "Slide"));
         }
 
         [Fact]

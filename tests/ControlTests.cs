@@ -16,8 +16,6 @@ namespace Tests
 
         static object Field(object o, string name) => o.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
 
-        static string State(CharacterBody body, string machine) => Array.Find(body.GetComponents<EntityStateMachine>(), m => m.customName == machine).state.GetType().Name;
-
         static void Press(Example.Host host, string button)
         {
             host.Execute("press " + button);
@@ -38,7 +36,7 @@ namespace Tests
             var host = Game.Start();
             var body = host.Body;
             var motor = body.GetComponent<RigidbodyMotor>();
-            Assert.Equal("FlyMain", State(body, "Body"));
+            Assert.Equal("FlyMain", Game.State(body, "Body"));
             host.Execute("move 1 0 0");
             host.Execute("aim 10 3.36 0");
             host.Step(60);
@@ -57,7 +55,7 @@ namespace Tests
             Assert.True(body.isSprinting);
             host.Execute("press skill1");
             host.Step(1);
-            Assert.Equal("AurelionPrimary", State(body, "Weapon"));
+            Assert.Equal("AurelionPrimary", Game.State(body, "Weapon"));
             host.Execute("release skill1");
         }
 
@@ -153,7 +151,7 @@ namespace Tests
             host.Step(10);
             var star = Engine.LiveObjects.Single(o => o.name == "aurelionSecondaryProjectile(Clone)").GetComponent<RoR2.Projectile.ProjectileExplosion>();
             Press(host, "skill3");
-            Assert.Equal("AurelionUtility", State(body, "Slide"));
+            Assert.Equal("AurelionUtility", Game.State(body, "Slide"));
             Assert.False(body.GetComponent<RigidbodyMotor>().enabled);
             Assert.Equal(2, body.modelLocator.modelTransform.GetComponent<CharacterModel>().temporaryOverlays.Count);
             host.Step(50);
@@ -163,7 +161,7 @@ namespace Tests
             Assert.Equal(body.transform, star.transform.parent);
             var radius = star.blastRadius;
             host.Step(62);
-            Assert.Equal("UtilityEnd", State(body, "Slide"));
+            Assert.Equal("UtilityEnd", Game.State(body, "Slide"));
             Assert.True(body.modelLocator.modelTransform.GetComponent<Animator>().GetTrigger("flightOver"));
             Assert.Equal(Vector3.zero, body.rigidbody.velocity);
             Assert.True(body.GetComponent<RigidbodyMotor>().enabled);
@@ -171,7 +169,7 @@ namespace Tests
             Assert.Equal(radius + 62 * 9f / 60, star.blastRadius, 2);
             Assert.InRange(star.GetComponent<Rigidbody>().velocity.z, star.blastRadius - 0.5f, star.blastRadius);
             host.Step(12);
-            Assert.Equal("Idle", State(body, "Slide"));
+            Assert.Equal("Idle", Game.State(body, "Slide"));
         }
 
         [Fact]
@@ -182,7 +180,7 @@ namespace Tests
             host.Execute("aim 0 3.36 10");
             host.Step(1);
             Press(host, "skill3");
-            Assert.Equal("AurelionNewUtilityFlight", State(body, "Util"));
+            Assert.Equal("AurelionNewUtilityFlight", Game.State(body, "Util"));
             Assert.Equal(12f * 1.2f, body.damage, 3);
             host.Execute("aim 10 3.36 0");
             host.Step(28);
@@ -198,7 +196,7 @@ namespace Tests
             Assert.Equal(velocity, body.rigidbody.velocity);
             passive.GetType().GetField("skillOn").SetValue(passive, false);
             host.Step(94);
-            Assert.Equal("UtilityEnd", State(body, "Util"));
+            Assert.Equal("UtilityEnd", Game.State(body, "Util"));
             Assert.Equal(12f, body.damage, 3);
             Assert.Equal(Vector3.zero, body.rigidbody.velocity);
             Assert.True(body.GetComponent<RigidbodyMotor>().enabled);
@@ -211,9 +209,9 @@ namespace Tests
             host.Execute("press jump");
             Press(host, "skill3");
             host.Step(47);
-            Assert.Equal("AurelionNewUtilityFlight", State(host.Body, "Util"));
+            Assert.Equal("AurelionNewUtilityFlight", Game.State(host.Body, "Util"));
             host.Step(3);
-            Assert.Equal("UtilityEnd", State(host.Body, "Util"));
+            Assert.Equal("UtilityEnd", Game.State(host.Body, "Util"));
             host.Execute("release jump");
         }
 
@@ -259,7 +257,7 @@ namespace Tests
             Assert.Equal(TeamIndex.Monster, copy.teamComponent.teamIndex);
             Assert.NotSame(host.Body.inventory, copy.inventory);
             Assert.Equal(copy.master.gameObject, copy.inventory.gameObject);
-            Assert.Equal("FlyMain", State(copy, "Body"));
+            Assert.Equal("FlyMain", Game.State(copy, "Body"));
         }
     }
 }

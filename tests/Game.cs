@@ -29,6 +29,9 @@ namespace Tests
             return Host;
         }
 
+        // The type name of the state the body's machine of that name is in.
+        public static string State(RoR2.CharacterBody body, string machine) => body.GetComponents<RoR2.EntityStateMachine>().First(m => m.customName == machine).state.GetType().Name;
+
         public static List<string> Reports(string kind) => Lines.Where(l => l.StartsWith(kind + ": ")).Select(l => l.Substring(kind.Length + 2)).ToList();
     }
 }
