@@ -711,10 +711,8 @@ namespace RoR2
         {
             public Vector3 point;
             public Vector3 direction;
-            public float distance;
             public Collider collider;
             public HurtBox hitHurtBox;
-            public GameObject entityObject;
         }
 
         public delegate bool HitCallback(BulletAttack bulletAttack, ref BulletHit hitInfo);
@@ -756,19 +754,10 @@ namespace RoR2
                     end = hit.point;
                     break;
                 }
-                if (hurtBox && hurtBox.team != team)
+                var info = new BulletHit { point = hit.point, direction = direction, collider = hit.collider, hitHurtBox = hurtBox };
+                if (hurtBox && hurtBox.team != team && (hitCallback ?? defaultHitCallback)(this, ref info))
                 {
                     end = hit.point;
-                    var info = new BulletHit
-                    {
-                        point = hit.point,
-                        direction = direction,
-                        distance = hit.distance,
-                        collider = hit.collider,
-                        hitHurtBox = hurtBox,
-                        entityObject = hurtBox.healthComponent.gameObject
-                    };
-                    (hitCallback ?? defaultHitCallback)(this, ref info);
                     break;
                 }
             }
@@ -789,7 +778,7 @@ namespace RoR2
                 damageType = bulletAttack.damageType
             });
             EffectManager.SpawnEffect(bulletAttack.hitEffectPrefab, new EffectData { origin = hitInfo.point }, true);
-            return false;
+            return (bulletAttack.stopperMask & 1 << hitInfo.collider.gameObject.layer) != 0;
         }
     }
 

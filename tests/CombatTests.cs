@@ -55,6 +55,7 @@ namespace Tests
         {
             var host = Game.Start("1 1 0 0 0 0");
             var lemurian = Monster("Lemurian", 0, 2, 6);
+            Monster("Beetle", 0, 2, 8);
             Run(host, "aim 0 2 6", "press skill1", "step 70");
             Assert.Equal("AurelionNewPrimary", Game.State(host.Body, "Weapon"));
             Assert.Contains(host.Body.GetComponentsInChildren<Transform>(), t => t.name == "aurelionFireBreathEffect(Clone)" && t.parent.name == "jawMuzzle");
@@ -62,6 +63,7 @@ namespace Tests
             // 0.2 x 12 per tick; the eighth tick bursts for 12 x 1.5 and gives a stardust.
             Assert.Equal(Enumerable.Repeat("2.4 (Generic)", 7).Append("18 (BypassBlock)").Append("2.4 (Generic)"), hits.Take(9));
             Assert.Contains(Game.Reports("effect"), e => e.StartsWith("aurelionFireBreathHitEffectLarge"));
+            Assert.Equal("2.4 (Generic)", Hits("Beetle").First());
             Assert.Equal(1, Stars(host));
             Assert.Equal(hits.Count - 9, lemurian.GetBuffCount(Buff("breath")));
             Run(host, "release skill1", "step 1");
@@ -175,6 +177,7 @@ namespace Tests
             var host = Game.Start();
             var target = Monster("Lemurian", 60, 2, 0);
             var near = Monster("Beetle", 6, 2, 12);
+            Monster("Golem", 90, 2, 0);
             Run(host, "aim 60 2 0", "press skill4", "step 1", "release skill4", "aim 0 2 -60");
             var before = Vector3.zero;
             while (Hits("Lemurian").Count == 0)
@@ -187,6 +190,7 @@ namespace Tests
             Assert.True(near.rigidbody.velocity.z < 0f);
             // The beam's own force (550 along the beam) and the knockback (550 back), over mass 100.
             Assert.True(Flat(target.rigidbody.velocity - before, 5.5f, -5.5f));
+            Assert.Equal("120 (Stun1s, PercentIgniteOnHit)", Hits("Golem").Single());
             Assert.Empty(Hits("Beetle"));
             Run(host, "step 20");
             Assert.Contains("AurelionSolBody(Clone) Slide: NewSpecialEnd", Game.Reports("state"));
