@@ -75,8 +75,7 @@ namespace BepInEx.Configuration
 
     public partial class ConfigEntry<T>
     {
-        public ConfigDefinition Definition;
-        public T DefaultValue, Value;
+        public T Value;
     }
 
     public partial class ConfigFile
@@ -107,7 +106,7 @@ namespace BepInEx.Configuration
 
         public ConfigEntry<T> Bind<T>(ConfigDefinition configDefinition, T defaultValue, ConfigDescription configDescription = null)
         {
-            var entry = new ConfigEntry<T> { Definition = configDefinition, DefaultValue = defaultValue, Value = defaultValue };
+            var entry = new ConfigEntry<T> { Value = defaultValue };
             var id = (configDefinition.Section, configDefinition.Key);
             if (values.TryGetValue(id, out var text))
             {

@@ -29,7 +29,7 @@ namespace EntityStates
     public partial class EntityState
     {
         public EntityStateMachine outer;
-        public float fixedAge, age;
+        public float fixedAge;
 
         protected GameObject gameObject => outer.gameObject;
 
@@ -72,7 +72,6 @@ namespace EntityStates
 
         public virtual void Update()
         {
-            age += Time.deltaTime;
         }
 
         public virtual InterruptPriority GetMinimumInterruptPriority() => InterruptPriority.Any;

@@ -98,15 +98,10 @@ namespace R2API
             var skinDef = ScriptableObject.CreateInstance<SkinDef>();
             skinDef.name = skin.Name;
             skinDef.nameToken = skin.NameToken;
-            skinDef.icon = skin.Icon;
             skinDef.unlockableDef = skin.UnlockableDef;
             skinDef.rootObject = skin.RootObject;
-            skinDef.baseSkins = skin.BaseSkins;
             skinDef.rendererInfos = skin.RendererInfos;
             skinDef.gameObjectActivations = skin.GameObjectActivations;
-            skinDef.meshReplacements = skin.MeshReplacements;
-            skinDef.minionSkinReplacements = skin.MinionSkinReplacements;
-            skinDef.projectileGhostReplacements = skin.ProjectileGhostReplacements;
             return skinDef;
         }
     }

@@ -116,7 +116,6 @@ namespace RoR2
 
     public partial class ItemDef : ScriptableObject
     {
-        public string nameToken;
         public ItemTier tier;
         public bool hidden;
         public ItemIndex itemIndex = ItemIndex.None;
@@ -230,8 +229,6 @@ namespace RoR2
         private InputBankTest _inputBank;
         private SkillLocator _skillLocator;
         private Rigidbody _rigidbody;
-        private CharacterMotor _characterMotor;
-        private CharacterDirection _characterDirection;
         private ModelLocator _modelLocator;
         private NetworkIdentity _networkIdentity;
 
@@ -252,8 +249,6 @@ namespace RoR2
         public InputBankTest inputBank => Link(ref _inputBank);
         public SkillLocator skillLocator => Link(ref _skillLocator);
         public Rigidbody rigidbody => Link(ref _rigidbody);
-        public CharacterMotor characterMotor => Link(ref _characterMotor);
-        public CharacterDirection characterDirection => Link(ref _characterDirection);
         public ModelLocator modelLocator => Link(ref _modelLocator);
         public NetworkIdentity networkIdentity => Link(ref _networkIdentity);
 
@@ -400,9 +395,7 @@ namespace RoR2
 
     public partial class DamageReport
     {
-        public GameObject attacker;
         public CharacterBody attackerBody;
-        public HealthComponent victim;
         public CharacterBody victimBody;
         public DamageInfo damageInfo;
     }
@@ -419,8 +412,6 @@ namespace RoR2
         private bool dead;
 
         public bool alive => !dead;
-
-        public float fullHealth => body ? body.maxHealth : 0f;
 
         private void Awake()
         {
@@ -454,9 +445,7 @@ namespace RoR2
             Engine.Report("death", name + " died (killed by " + attacker + ")");
             GlobalEventManager.RaiseDeath(new DamageReport
             {
-                attacker = damageInfo.attacker,
                 attackerBody = damageInfo.attacker ? damageInfo.attacker.GetComponent<CharacterBody>() : null,
-                victim = this,
                 victimBody = body,
                 damageInfo = damageInfo
             });
@@ -516,8 +505,6 @@ namespace RoR2
         public bool isBullseye;
         public DamageModifier damageModifier;
         public short indexInGroup;
-
-        public Collider collider => GetComponent<Collider>();
 
         internal TeamIndex team
         {

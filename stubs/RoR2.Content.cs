@@ -47,7 +47,6 @@ namespace RoR2
         public GameObject bodyPrefab, displayPrefab;
         public Color primaryColor;
         public UnlockableDef unlockableDef;
-        public bool hidden;
     }
 
     public static partial class LegacyResourcesAPI

@@ -443,15 +443,10 @@ namespace RoR2
     public partial class SkinDef : ScriptableObject
     {
         public string nameToken;
-        public Sprite icon;
         public UnlockableDef unlockableDef;
         public GameObject rootObject;
-        public SkinDef[] baseSkins;
         public CharacterModel.RendererInfo[] rendererInfos;
         public GameObjectActivation[] gameObjectActivations;
-        public MeshReplacement[] meshReplacements;
-        public MinionSkinReplacement[] minionSkinReplacements;
-        public ProjectileGhostReplacement[] projectileGhostReplacements;
 
         public void Apply(GameObject modelObject)
         {

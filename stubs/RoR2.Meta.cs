@@ -20,10 +20,10 @@ namespace RoR2
 
     public partial class UnlockableDef : ScriptableObject
     {
-        public string cachedName, nameToken;
+        public string cachedName;
         public Func<string> getHowToUnlockString, getUnlockedString;
         public Sprite achievementIcon;
-        public int sortScore, index;
+        public int sortScore;
         public bool hidden;
     }
 
@@ -61,7 +61,6 @@ namespace RoR2
         {
             first = new LocalUser { userProfile = profile ?? new UserProfile() };
             first.currentNetworkUser = new GameObject("NetworkUser").AddComponent<NetworkUser>();
-            first.currentNetworkUser.localUser = first;
             return first;
         }
     }
@@ -69,7 +68,6 @@ namespace RoR2
     public partial class NetworkUser : MonoBehaviour
     {
         public Rewired.Player inputPlayer = new Rewired.Player();
-        public LocalUser localUser;
     }
 
     public partial class PlayerCharacterMasterController : MonoBehaviour
@@ -94,14 +92,13 @@ namespace RoR2
     [AttributeUsage(AttributeTargets.Class)]
     public partial class RegisterAchievementAttribute : Attribute
     {
-        public string identifier, unlockableRewardIdentifier, prerequisiteAchievementIdentifier;
+        public string identifier, unlockableRewardIdentifier;
         public Type serverTrackerType;
 
         public RegisterAchievementAttribute(string identifier, string unlockableRewardIdentifier, string prerequisiteAchievementIdentifier, Type serverTrackerType = null)
         {
             this.identifier = identifier;
             this.unlockableRewardIdentifier = unlockableRewardIdentifier;
-            this.prerequisiteAchievementIdentifier = prerequisiteAchievementIdentifier;
             this.serverTrackerType = serverTrackerType;
         }
     }
@@ -151,7 +148,7 @@ namespace RoR2
 
     public partial class SceneDef : ScriptableObject
     {
-        public string baseSceneName, cachedName;
+        public string baseSceneName;
     }
 
     public partial class Stage : MonoBehaviour
@@ -163,7 +160,7 @@ namespace RoR2
         public static Stage Begin(string sceneName)
         {
             var def = ScriptableObject.CreateInstance<SceneDef>();
-            def.baseSceneName = def.cachedName = sceneName;
+            def.baseSceneName = sceneName;
             var stage = new GameObject("Stage").AddComponent<Stage>();
             stage.sceneDef = def;
             onStageStartGlobal?.Invoke(stage);
@@ -210,15 +207,9 @@ namespace RoR2
         public string displayNameToken;
         public bool opened;
 
-        public bool Networkopened
-        {
-            get => opened;
-            set => opened = value;
-        }
-
         public void OnInteractionBegin(Interactor activator)
         {
-            On.RoR2.BarrelInteraction.orig_OnInteractionBegin call = (self, a) => self.Networkopened = true;
+            On.RoR2.BarrelInteraction.orig_OnInteractionBegin call = (self, a) => self.opened = true;
             foreach (var hook in On.RoR2.BarrelInteraction.hooks)
             {
                 var next = call;

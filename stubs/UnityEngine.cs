@@ -72,7 +72,6 @@ namespace UnityEngine
                 }
             }
             Run("Update");
-            Time.time += Time.fixedDeltaTime;
             Input.pressed.Clear();
             AfterStep?.Invoke();
         }
@@ -428,10 +427,6 @@ namespace UnityEngine
         internal bool prefabRoot;
         public int layer;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -439,7 +434,6 @@ namespace UnityEngine
         }
 
         public Transform transform => (Transform)components[0];
-        public GameObject gameObject => this;
         public bool activeSelf => activeSelfField;
         public bool activeInHierarchy => activeSelfField && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         internal bool IsLive => !destroyed && !transform.root.gameObject.prefabRoot;
@@ -540,7 +534,6 @@ namespace UnityEngine
         public T GetComponent<T>() => go.GetComponent<T>();
         public Component GetComponent(Type type) => go.GetComponent(type);
         public T[] GetComponents<T>() => go.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
     }
@@ -578,7 +571,7 @@ namespace UnityEngine
         }
     }
 
-    public partial class Transform : Component, IEnumerable
+    public partial class Transform : Component
     {
         internal Transform parentField;
         internal readonly List<Transform> children = new List<Transform>();
@@ -593,7 +586,6 @@ namespace UnityEngine
         }
 
         public Transform root => parentField == null ? this : parentField.root;
-        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
         public void SetParent(Transform newParent)
         {
@@ -648,12 +640,6 @@ namespace UnityEngine
 
         public Vector3 lossyScale => parentField == null ? localScale : Vector3.Scale(parentField.lossyScale, localScale);
 
-        public Vector3 eulerAngles
-        {
-            get => rotation.eulerAngles;
-            set => rotation = Quaternion.Euler(value);
-        }
-
         public Vector3 forward
         {
             get => rotation * Vector3.forward;
@@ -665,8 +651,6 @@ namespace UnityEngine
             get => rotation * Vector3.up;
             set => rotation = Quaternion.FromToRotation(Vector3.up, value);
         }
-
-        public Vector3 right => rotation * Vector3.right;
 
         public void Rotate(Vector3 eulers)
         {
@@ -685,7 +669,6 @@ namespace UnityEngine
             return Vector3.Divide(Quaternion.Inverse(localRotation) * (p - localPosition), localScale);
         }
 
-        public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
         public Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
     }
 
@@ -725,10 +708,6 @@ namespace UnityEngine
             this.z = z;
         }
 
-        public Vector3(float x, float y) : this(x, y, 0)
-        {
-        }
-
         public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 one => new Vector3(1, 1, 1);
         public static Vector3 up => new Vector3(0, 1, 0);
@@ -740,11 +719,6 @@ namespace UnityEngine
         public float sqrMagnitude => x * x + y * y + z * z;
         public float magnitude => Mathf.Sqrt(sqrMagnitude);
         public Vector3 normalized => magnitude > 1e-5f ? this / magnitude : zero;
-
-        public void Normalize()
-        {
-            this = normalized;
-        }
 
         public static float Magnitude(Vector3 v) => v.magnitude;
         public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
@@ -759,7 +733,6 @@ namespace UnityEngine
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-        public static Vector3 operator *(float d, Vector3 a) => a * d;
         public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
         public static bool operator ==(Vector3 a, Vector3 b) => (a - b).sqrMagnitude < 1e-10f;
         public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
@@ -929,7 +902,6 @@ namespace UnityEngine
         public const float Deg2Rad = PI / 180;
         public const float Rad2Deg = 180 / PI;
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
-        public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
         public static float Clamp01(float value) => Clamp(value, 0, 1);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
         public static float Abs(float f) => Math.Abs(f);
@@ -953,7 +925,6 @@ namespace UnityEngine
     {
         public static float fixedDeltaTime { get; set; } = 1f / 60f;
         public static float deltaTime => fixedDeltaTime;
-        public static float time { get; internal set; }
     }
 
     public struct Color
@@ -976,7 +947,6 @@ namespace UnityEngine
     {
         public int value;
         public static implicit operator int(LayerMask mask) => mask.value;
-        public static implicit operator LayerMask(int value) => new LayerMask { value = value };
     }
 
     public struct Ray
@@ -997,7 +967,6 @@ namespace UnityEngine
         public Vector3 point, normal;
         public float distance;
         public Collider collider;
-        public Transform transform => collider ? collider.transform : null;
     }
 
     public enum RigidbodyConstraints
@@ -1020,19 +989,13 @@ namespace UnityEngine
 
     public partial class Rigidbody : Component
     {
-        public Vector3 velocity, angularVelocity;
+        public Vector3 velocity;
         public float mass = 1, drag, angularDrag = 0.05f, maxDepenetrationVelocity, sleepThreshold, maxAngularVelocity = 7;
         public int solverIterations = 6, solverVelocityIterations = 1;
         public bool useGravity = true, isKinematic;
         public RigidbodyInterpolation interpolation;
         public CollisionDetectionMode collisionDetectionMode;
         public RigidbodyConstraints constraints;
-
-        public Vector3 position
-        {
-            get => transform.position;
-            set => transform.position = value;
-        }
     }
 
     public abstract partial class Collider : Component
@@ -1199,7 +1162,6 @@ namespace UnityEngine
             }
         }
 
-        public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => pressed.Contains(key);
     }
 
@@ -1256,7 +1218,6 @@ namespace UnityEngine
 
     public partial class Renderer : Component
     {
-        public bool enabled = true;
         public Material sharedMaterial;
 
         public Material material
@@ -1312,7 +1273,6 @@ namespace UnityEngine
 
     public partial class AnimationState
     {
-        public string name;
         public float length, time;
     }
 
@@ -1413,7 +1373,7 @@ namespace UnityEngine
                         {
                             var field = component.GetType().GetField(setting[0]);
                             field.SetValue(component, field.FieldType == typeof(AnimationState[])
-                                ? setting[1].Split(',').Select(s => new AnimationState { name = s.Split(':')[0], length = Parse(s.Split(':')[1]) }).ToArray()
+                                ? setting[1].Split(',').Select(s => new AnimationState { length = Parse(s.Split(':')[1]) }).ToArray()
                                 : Convert.ChangeType(setting[1], field.FieldType, CultureInfo.InvariantCulture));
                         }
                         break;
@@ -1455,12 +1415,6 @@ public partial class ChildLocator : UnityEngine.MonoBehaviour
     public UnityEngine.Transform FindChild(string childName)
     {
         return transformPairs.FirstOrDefault(p => p.name == childName).transform;
-    }
-
-    public T FindChild<T>(string childName) where T : UnityEngine.Component
-    {
-        var child = FindChild(childName);
-        return child ? child.GetComponent<T>() : null;
     }
 }
 
@@ -1522,7 +1476,6 @@ namespace UnityEngine.Networking
     public partial class NetworkIdentity : MonoBehaviour
     {
         public bool localPlayerAuthority;
-        public NetworkInstanceId netId => new NetworkInstanceId((uint)gameObject.GetInstanceID());
     }
 
     public partial class NetworkBehaviour : MonoBehaviour
