@@ -736,13 +736,8 @@ namespace RoR2
             foreach (RaycastHit hit in Physics.SphereCastAll(new Ray(origin, direction), radius, maxDistance, LayerIndex.entityPrecise.mask | stopperMask))
             {
                 HurtBox hurtBox = HurtBox.Of(hit.collider);
-                if (!hurtBox && hit.distance > 0f && (stopperMask & 1 << hit.collider.gameObject.layer) != 0)
-                {
-                    end = hit.point;
-                    break;
-                }
                 var info = new BulletHit { point = hit.point, direction = direction, collider = hit.collider, hitHurtBox = hurtBox };
-                if (hurtBox && hurtBox.team != team && (hitCallback ?? defaultHitCallback)(this, ref info))
+                if (hurtBox ? hurtBox.team != team && (hitCallback ?? defaultHitCallback)(this, ref info) : hit.distance > 0f && Stops(hit.collider))
                 {
                     end = hit.point;
                     break;
@@ -750,6 +745,8 @@ namespace RoR2
             }
             EffectManager.SpawnEffect(tracerEffectPrefab, new EffectData { origin = end }, true);
         }
+
+        private bool Stops(Collider collider) => (stopperMask & 1 << collider.gameObject.layer) != 0;
 
         private static bool DefaultHit(BulletAttack bulletAttack, ref BulletHit hitInfo)
         {
@@ -765,7 +762,7 @@ namespace RoR2
                 damageType = bulletAttack.damageType
             });
             EffectManager.SpawnEffect(bulletAttack.hitEffectPrefab, new EffectData { origin = hitInfo.point }, true);
-            return (bulletAttack.stopperMask & 1 << hitInfo.collider.gameObject.layer) != 0;
+            return bulletAttack.Stops(hitInfo.collider);
         }
     }
 
