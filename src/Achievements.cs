@@ -192,19 +192,17 @@ namespace Aurelion
 								if (component)
 								{
 									CharacterBody body = component.GetBody();
-									// Only bodies whose flags equal Mechanical exactly are
-									// counted. A body with any other flag set alongside it is
-									// skipped.
-									if (body && body.bodyFlags == CharacterBody.BodyFlags.Mechanical)
+									// Only bodies with the Mechanical flag are counted.
+									if (body && (body.bodyFlags & CharacterBody.BodyFlags.Mechanical) != 0)
 									{
 										num += 1f;
 									}
 								}
 							}
 						}
-						// Grants once nine or more such minions are counted, and only while the
+						// Grants once ten or more such minions are counted, and only while the
 						// local body is the required one.
-						if (num >= 9f && base.meetsBodyRequirement)
+						if (num >= 10f && base.meetsBodyRequirement)
 						{
 							base.Grant();
 						}

@@ -229,7 +229,7 @@ namespace Aurelion
                     {
                         GameObject interactableGameObject = UnityEngine.Object.Instantiate<GameObject>(Prefabs.aurelionInteractable);
                         interactableGameObject.transform.localPosition = new Vector3(-152.4677f, -22f, 519.8533f);
-                        interactableGameObject.transform.localRotation = new Quaternion(0f, 90f, 0f, 0f);
+                        interactableGameObject.transform.localRotation = Quaternion.Euler(0f, 90f, 0f);
                         NetworkServer.Spawn(interactableGameObject);
                     }
                 }

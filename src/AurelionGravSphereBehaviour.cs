@@ -78,6 +78,7 @@ namespace Aurelion
                     i.healthComponent.body.AddTimedBuff(Prefabs.grav, 0.3f);
                 }
             }
+            HG.CollectionPool<HurtBox, List<HurtBox>>.ReturnCollection(result);
         }
 
         void OnDisable()

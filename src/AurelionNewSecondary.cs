@@ -62,9 +62,8 @@ namespace Aurelion
                 }
             }
 
-            // Releasing the button switches state on any machine, while the two-second timeout
-            // only switches on the authority.
-            if ((base.fixedAge >= 2f && base.isAuthority) || !base.inputBank.skill2.down)
+            // Releasing the button or the two-second timeout switches state, only on the authority.
+            if (base.isAuthority && (base.fixedAge >= 2f || !base.inputBank.skill2.down))
             {
                 outer.SetNextState(this.state);
             }

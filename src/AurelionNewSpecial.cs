@@ -52,9 +52,8 @@ namespace Aurelion
                 }
             }
 
-            // A released button exits on every machine; the two-second timeout exits only on the
-            // authority.
-            if ((base.fixedAge >= 2f && base.isAuthority) || !base.inputBank.skill4.down)
+            // A released button or the two-second timeout exits, only on the authority.
+            if (base.isAuthority && (base.fixedAge >= 2f || !base.inputBank.skill4.down))
             {
                 outer.SetNextState(this.state);
             }

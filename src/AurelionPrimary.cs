@@ -124,9 +124,9 @@ namespace Aurelion
             base.characterBody.isSprinting = false;
             if (base.isAuthority && !hasFired)
             {
-                // Fires at baseDelay rather than at the scaled delay. It fires on the first tick
-                // when starBonus reaches 2.5 (500 stars) or attack speed reaches 2.8.
-                if(base.fixedAge >= baseDelay || starBonus >= 2.5f || attackSpeedStat >= 2.8)
+                // Fires at the scaled delay. It fires on the first tick when starBonus reaches 2.5
+                // (500 stars) or attack speed reaches 2.8.
+                if(base.fixedAge >= delay || starBonus >= 2.5f || attackSpeedStat >= 2.8)
                 {
                     hasFired = true;
                     Fire();

@@ -83,7 +83,7 @@ namespace Aurelion
             {
                 outer.SetNextState(new DetonateSecondary());
             }
-            else if (base.fixedAge >= 0.4f && (bool)inputBank && inputBank.skill2.down)
+            else if (base.fixedAge >= 0.4f && (bool)inputBank && inputBank.skill2.justPressed)
             {
                 if ((bool)base.skillLocator && (bool)base.skillLocator.secondary && base.skillLocator.secondary.HasSkillOverrideOfPriority(GenericSkill.SkillOverridePriority.Contextual))
                 {

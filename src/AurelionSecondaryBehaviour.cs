@@ -66,7 +66,7 @@ namespace Aurelion
 				if (gameObject.transform.parent == null)
 				{
 					gameObject.transform.SetParent(controller.owner.transform);
-					controller.ghost.transform.SetParent(controller.owner.transform);
+					if (controller.ghost) controller.ghost.transform.SetParent(controller.owner.transform);
 				}
 			}
 		}
@@ -90,7 +90,7 @@ namespace Aurelion
 			{
 				rigidBody.isKinematic = false;
 				gameObject.transform.SetParent(null);
-				controller.ghost.transform.SetParent(null);
+				if (controller.ghost) controller.ghost.transform.SetParent(null);
 				// Launch speed equals the current blast radius, so a larger star flies faster.
 				simple.desiredForwardSpeed = impactExplosion.blastRadius;
 			}
@@ -105,13 +105,13 @@ namespace Aurelion
 			}
 			if (controller && impactExplosion)
             {
-				if (!indicator)
+				if (!indicator && controller.ghost)
                 {
 					indicator = Instantiate(Prefabs.aurelionSecondaryProjectileIndicator, controller.ghost.gameObject.transform);
 					indicator.transform.localPosition = Vector3.zero;
 
 				}
-				else
+				else if (indicator)
                 {
 					// The indicator is scaled to the diameter, which is twice the blast radius.
 					indicatorScale = Vector3.one * impactExplosion.blastRadius * 2f;

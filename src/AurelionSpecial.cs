@@ -43,9 +43,9 @@ namespace Aurelion
         private Vector3 direction;
 
         /// <summary>
-        /// Static, so this value is shared by every instance.
+        /// Set once the pull is spawned, so each cast spawns one.
         /// </summary>
-        private static bool hasFired = false;
+        private bool hasFired = false;
 
         public override void OnEnter()
         {
@@ -115,10 +115,10 @@ namespace Aurelion
                 base.characterMotor.velocity = Vector3.zero;
                 base.characterDirection.moveVector = direction;
             }
-            // This check passes on every tick after 0.2 s, so a pull can be spawned on each tick
-            // until the 0.25 s exit.
-            if (base.fixedAge >= 0.2f && base.isAuthority)
+            // The pull is spawned once, on the first tick after 0.2 s.
+            if (base.fixedAge >= 0.2f && base.isAuthority && !hasFired)
             {
+                hasFired = true;
                 SpawnPull();
             }
             // The beam leaves from the aim ray captured on entry, not from the current aim.
@@ -157,14 +157,13 @@ namespace Aurelion
                 if ((bool)healthComponent.body.rigidbody)
                 {
                     // Lighter bodies get the base force; bodies of mass 199 or more get 15 times
-                    // as much so the knockback still moves them. The force is along world back,
-                    // not along the beam.
+                    // as much so the knockback still moves them. The force is along the beam.
                     if (healthComponent.body.rigidbody.mass < 199f)
                     {
                         healthComponent.TakeDamageForce(new DamageInfo
                         {
                             attacker = base.gameObject,
-                            force = Vector3.back * bulletForce,
+                            force = direction * bulletForce,
                             position = healthComponent.body.corePosition
                         }, alwaysApply: true, disableAirControlUntilCollision: false);
                         return result;
@@ -172,7 +171,7 @@ namespace Aurelion
                     healthComponent.TakeDamageForce(new DamageInfo
                     {
                         attacker = base.gameObject,
-                        force = Vector3.back * bulletForce * 15f,
+                        force = direction * bulletForce * 15f,
                         position = healthComponent.body.corePosition
                     }, alwaysApply: true, disableAirControlUntilCollision: false);
                     return result;

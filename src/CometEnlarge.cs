@@ -30,7 +30,7 @@ namespace Aurelion
 			}
 			impact = GetComponent<ProjectileImpactExplosion>();
 			// The radius is 12 plus 0.05 per star, so 100 stars give 17.
-			impact.blastRadius = AurelionPassiveBehaviour.minSpecialRadius + Mathf.Clamp(collector.starCount * .05f, 0f, float.MaxValue);
+			impact.blastRadius = AurelionPassiveBehaviour.minSpecialRadius + Mathf.Clamp(collector ? collector.starCount * .05f : 0f, 0f, float.MaxValue);
 			transform.localScale = Vector3.one * impact.blastRadius;
 		}
 

@@ -155,6 +155,7 @@ namespace Aurelion
 						attack1 = NewOverlapAttack(this.body, this.hitbox1);
 						attack2 = NewOverlapAttack(this.body, this.hitbox2);
 						attack3 = NewOverlapAttack(this.body, this.hitbox3);
+						this.victimsStruck.Clear();
 					}
 					this.fireTimer -= Time.fixedDeltaTime;
 					if (this.fireTimer <= 0f)

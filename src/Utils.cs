@@ -98,8 +98,7 @@ namespace Aurelion
                 result.SetColor("_EmColor", emColor);
                 result.SetFloat("_EmPower", emPower);
                 result.SetTexture("_EmTex", emTex);
-                // Normal strength is always 1 here; normStr is not applied.
-                result.SetFloat("_NormalStrength", 1);
+                result.SetFloat("_NormalStrength", normStr);
                 result.SetTexture("_NormalTex", normTex);
                 return result;
             }

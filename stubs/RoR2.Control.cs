@@ -327,6 +327,8 @@ namespace RoR2
         {
             public bool down, wasDown;
 
+            public bool justPressed => down && !wasDown;
+
             public bool justReleased => !down && wasDown;
 
             public void PushState(bool newState)

@@ -63,10 +63,10 @@ namespace Tests
         }
 
         [Fact]
-        public void NineMechanicalMinionsUnlockCarrierShip()
+        public void TenMechanicalMinionsUnlockCarrierShip()
         {
             var host = Game.Start();
-            for (var i = 0; i < 8; i++)
+            for (var i = 0; i < 9; i++)
             {
                 host.Execute("minion");
             }
@@ -129,15 +129,14 @@ namespace Tests
         }
 
         [Fact]
-        public void MinionsWithAnotherFlagBesideMechanicalDoNotCount()
+        public void MinionsWithAnotherFlagBesideMechanicalCount()
         {
             var host = Game.Start();
-            for (var i = 0; i < 8; i++)
+            for (var i = 0; i < 9; i++)
             {
                 host.Execute("minion");
             }
             Engine.FindLive<CharacterBody>().First(b => b.name.StartsWith("Drone1Body")).bodyFlags |= CharacterBody.BodyFlags.ImmuneToExecutes;
-            host.Execute("minion");
             Assert.Empty(Game.Reports("achievement"));
             host.Execute("minion");
             Assert.Equal(new[] { "AURELION_SKIN02UNLOCKABLE granted" }, Game.Reports("achievement"));

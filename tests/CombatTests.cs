@@ -51,6 +51,17 @@ namespace Tests
         }
 
         [Fact]
+        public void SolarFlareFiresBeforeItEndsWhenAttackSpeedAndStarsShortenIt()
+        {
+            var host = Game.Start("1 0 0 0 0 0");
+            host.Body.baseAttackSpeed = 2.7f;
+            host.Body.RecalculateStats();
+            Monster("Lemurian", 0, 2, 6);
+            Run(host, "give stardust 200", "aim 0 2 6", "press skill1", "step 1", "release skill1", "step 40");
+            Assert.Equal(new[] { "50 (IgniteOnHit)", "24 (IgniteOnHit)" }, Hits("Lemurian"));
+        }
+
+        [Fact]
         public void BreathOfLightTicksAndBurstsOnTheEighthHit()
         {
             var host = Game.Start("1 1 0 0 0 0");
@@ -132,6 +143,26 @@ namespace Tests
         }
 
         [Fact]
+        public void StarsurgeWithoutAGhostStillStraysAndDetonates()
+        {
+            var host = Game.Start();
+            var controller = Prefab<GameObject>("aurelionSecondaryProjectile").GetComponent<ProjectileController>();
+            var ghost = controller.ghostPrefab;
+            controller.ghostPrefab = null;
+            try
+            {
+                Monster("Lemurian", 0, 2, 15);
+                Run(host, "aim 0 2 15", "press skill2", "step 3", "release skill2", "step 120");
+            }
+            finally
+            {
+                controller.ghostPrefab = ghost;
+            }
+            Assert.Empty(Game.Reports("error"));
+            Assert.Single(Hits("Lemurian"));
+        }
+
+        [Fact]
         public void SingularityPullsHitsAndPaysForMarkedKills()
         {
             var host = Game.Start("0 0 1 0 0 0");
@@ -186,10 +217,10 @@ namespace Tests
                 host.Step(1);
             }
             Assert.Equal("120 (Stun1s, PercentIgniteOnHit)", Hits("Lemurian").Single());
-            Assert.InRange(Game.Reports("projectile").Count(p => p == "AurelionSolBody(Clone) fired aurelionSpecialPull"), 3, 4);
+            Assert.Single(Game.Reports("projectile"), "AurelionSolBody(Clone) fired aurelionSpecialPull");
             Assert.True(near.rigidbody.velocity.z < 0f);
-            // The beam's own force (550 along the beam) and the knockback (550 back), over mass 100.
-            Assert.True(Flat(target.rigidbody.velocity - before, 5.5f, -5.5f));
+            // The beam's own force and the knockback, 550 each along the beam, over mass 100.
+            Assert.True(Flat(target.rigidbody.velocity - before, 11f, 0f));
             Assert.Equal("120 (Stun1s, PercentIgniteOnHit)", Hits("Golem").Single());
             Assert.Empty(Hits("Beetle"));
             Run(host, "step 20");
@@ -204,7 +235,7 @@ namespace Tests
             var golem = Monster("Golem", 60, 2, 0);
             golem.rigidbody.mass = 250;
             Run(host, "aim 60 2 0", "press skill4", "step 1", "release skill4", "step 20");
-            Assert.True(Flat(golem.rigidbody.velocity, 2.2f, -33f));
+            Assert.True(Flat(golem.rigidbody.velocity, 2.2f + 33f, 0f));
         }
 
         [Fact]
