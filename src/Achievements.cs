@@ -8,22 +8,16 @@ using UnityEngine.Networking;
 
 namespace Aurelion
 {
-	// Token: 0x02000009 RID: 9
 	internal class Achievements
 	{
-		// Token: 0x04000036 RID: 54
 		internal static UnlockableDef aurelionUnlockDef;
 
-		// Token: 0x04000037 RID: 55
 		internal static UnlockableDef aurelionAshenDef;
 
-		// Token: 0x04000038 RID: 56
 		internal static UnlockableDef aurelionMechaDef;
 
-		// Token: 0x04000039 RID: 57
 		internal static UnlockableDef aurelionStormDef;
 
-		// Token: 0x06000011 RID: 17 RVA: 0x00002288 File Offset: 0x00000488
 		public static void RegisterUnlockables()
 		{
 			// The identifier must match its RegisterAchievement attribute. For example,
@@ -36,7 +30,6 @@ namespace Aurelion
 			Achievements.aurelionStormDef = Achievements.NewUnlockable<Achievements.Skin03Challenge>("SKIN03UNLOCKABLE", Assets.MainAssetBundle.LoadAsset<Sprite>("portraitSkin03"), "Aurelion: Asserting Dominance", "As Aurelion, defeat Mithrix and Voidling on Monsoon.");
 		}
 
-		// Token: 0x06000012 RID: 18 RVA: 0x00002338 File Offset: 0x00000538
 		private static UnlockableDef NewUnlockable<T>(string AchievementIdentifier, Sprite Icon, string Title, string Description) where T : BaseAchievement
 		{
 			// This prefix builds the name key, the description key and the unlockable id. Changing
@@ -66,11 +59,9 @@ namespace Aurelion
 			return unlockableDef;
 		}
 
-		// Token: 0x02000020 RID: 32
 		[RegisterAchievement("AURELION_SURVIVORUNLOCKABLE", "ACHIEVEMENT_AURELION_SURVIVORUNLOCKABLE_UNLOCKABLE_ID", null, typeof(Achievements.SurvivorChallenge.SurvivorChallengeServerAchievement))]
 		internal class SurvivorChallenge : BaseAchievement
 		{
-			// Token: 0x06000083 RID: 131 RVA: 0x00004554 File Offset: 0x00002754
 			public override void OnInstall()
 			{
 				base.OnInstall();
@@ -79,23 +70,19 @@ namespace Aurelion
 				base.SetServerTracked(true);
 			}
 
-			// Token: 0x06000084 RID: 132 RVA: 0x00004568 File Offset: 0x00002768
 			public override void OnUninstall()
 			{
 				base.OnUninstall();
 			}
 
-			// Token: 0x02000022 RID: 34
 			private class SurvivorChallengeServerAchievement : BaseServerAchievement
 			{
-				// Token: 0x0600008C RID: 140 RVA: 0x00004614 File Offset: 0x00002814
 				public override void OnInstall()
 				{
 					base.OnInstall();
 					On.RoR2.BarrelInteraction.OnInteractionBegin += new On.RoR2.BarrelInteraction.hook_OnInteractionBegin(this.BarrelInteraction_OnInteractionBegin);
 				}
 
-				// Token: 0x0600008D RID: 141 RVA: 0x00004630 File Offset: 0x00002830
 				private void BarrelInteraction_OnInteractionBegin(On.RoR2.BarrelInteraction.orig_OnInteractionBegin orig, BarrelInteraction self, Interactor activator)
 				{
 					// The original interaction runs first and is never blocked. The grant happens
@@ -107,7 +94,6 @@ namespace Aurelion
 					}
 				}
 
-				// Token: 0x0600008E RID: 142 RVA: 0x00004650 File Offset: 0x00002850
 				public override void OnUninstall()
 				{
 					base.OnUninstall();
@@ -118,11 +104,9 @@ namespace Aurelion
 			}
 		}
 
-		// Token: 0x02000025 RID: 37
 		[RegisterAchievement("AURELION_SKIN01UNLOCKABLE", "ACHIEVEMENT_AURELION_SKIN01UNLOCKABLE_UNLOCKABLE_ID", null, null)]
 		internal class Skin01Challenge : BasePerSurvivorClearGameMonsoonAchievement
 		{
-			// Token: 0x0600009B RID: 155 RVA: 0x00004808 File Offset: 0x00002A08
 			public override BodyIndex LookUpRequiredBodyIndex()
 			{
 				// This must be the body's registered name, or the lookup finds no body and the
@@ -131,24 +115,20 @@ namespace Aurelion
 			}
 		}
 
-		// Token: 0x02000027 RID: 39
 		[RegisterAchievement("AURELION_SKIN02UNLOCKABLE", "ACHIEVEMENT_AURELION_SKIN02UNLOCKABLE_UNLOCKABLE_ID", null, null)]
 		internal class Skin02Challenge : BaseAchievement
 		{
-			// Token: 0x060000A2 RID: 162 RVA: 0x000048B4 File Offset: 0x00002AB4
 			public override BodyIndex LookUpRequiredBodyIndex()
 			{
 				return BodyCatalog.FindBodyIndex("AurelionSolBody");
 			}
 
-			// Token: 0x060000A3 RID: 163 RVA: 0x000048C0 File Offset: 0x00002AC0
 			public override void OnInstall()
 			{
 				base.OnInstall();
 				MinionOwnership.onMinionGroupChangedGlobal += this.MinionOwnership_onMinionGroupChangedGlobal;
 			}
 
-			// Token: 0x060000A4 RID: 164 RVA: 0x000048DC File Offset: 0x00002ADC
 			private void MinionOwnership_onMinionGroupChangedGlobal(MinionOwnership minion)
 			{
 				if (!minion)
@@ -210,7 +190,6 @@ namespace Aurelion
 				}
 			}
 
-			// Token: 0x060000A5 RID: 165 RVA: 0x00004A08 File Offset: 0x00002C08
 			public override void OnUninstall()
 			{
 				base.OnUninstall();
@@ -218,24 +197,20 @@ namespace Aurelion
 			}
 		}
 
-		// Token: 0x02000029 RID: 41
 		[RegisterAchievement("AURELION_SKIN03UNLOCKABLE", "ACHIEVEMENT_AURELION_SKIN03UNLOCKABLE_UNLOCKABLE_ID", null, null)]
 		internal class Skin03Challenge : BaseAchievement
 		{
-			// Token: 0x060000AA RID: 170 RVA: 0x00004A60 File Offset: 0x00002C60
 			public override BodyIndex LookUpRequiredBodyIndex()
 			{
 				return BodyCatalog.FindBodyIndex("AurelionSolBody");
 			}
 
-			// Token: 0x060000AB RID: 171 RVA: 0x00004A70 File Offset: 0x00002C70
 			public override void OnInstall()
 			{
 				base.OnInstall();
 				GlobalEventManager.onCharacterDeathGlobal += this.GlobalEventManager_onCharacterDeathGlobal;
 			}
 
-			// Token: 0x060000AC RID: 172 RVA: 0x00004A8C File Offset: 0x00002C8C
 			private void GlobalEventManager_onCharacterDeathGlobal(DamageReport report)
 			{
 				// Names are matched by substring because instantiated objects carry a suffix on
@@ -254,14 +229,12 @@ namespace Aurelion
 				}
 			}
 
-			// Token: 0x060000AD RID: 173 RVA: 0x00004B2C File Offset: 0x00002D2C
 			public override void OnUninstall()
 			{
 				base.OnUninstall();
 				GlobalEventManager.onCharacterDeathGlobal -= this.GlobalEventManager_onCharacterDeathGlobal;
 			}
 
-			// Token: 0x04000096 RID: 150
 			private bool BrotherKilled;
 		}
 	}

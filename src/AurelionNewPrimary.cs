@@ -10,11 +10,9 @@ using EntityStates.Mage.Weapon;
 
 namespace Aurelion
 {
-	// Token: 0x02000016 RID: 22
 	internal class AurelionNewPrimary : NewSolBaseSkillState
 	{
 
-		// Token: 0x060000AE RID: 174 RVA: 0x00004B3C File Offset: 0x00002D3C
 		public override void OnEnter()
 		{
 			base.OnEnter();
@@ -35,14 +33,12 @@ namespace Aurelion
 			this.behaviour.skillOn = true;
 		}
 
-		// Token: 0x060000AF RID: 175 RVA: 0x00004C05 File Offset: 0x00002E05
 		public override void Update()
 		{
 			base.Update();
 			this.UpdateFlamethrowerEffect();
 		}
 
-		// Token: 0x060000B0 RID: 176 RVA: 0x00004C14 File Offset: 0x00002E14
 		public override void FixedUpdate()
 		{
 			base.FixedUpdate();
@@ -73,7 +69,6 @@ namespace Aurelion
 			this.UpdateFlamethrowerEffect();
 		}
 
-		// Token: 0x060000B1 RID: 177 RVA: 0x00004CF0 File Offset: 0x00002EF0
 		private void UpdateFlamethrowerEffect()
 		{
 			if (this.fireInstance)
@@ -82,7 +77,6 @@ namespace Aurelion
 			}
 		}
 
-		// Token: 0x060000B2 RID: 178 RVA: 0x00004D20 File Offset: 0x00002F20
 		private void Fire()
 		{
 			Ray aimRay = base.GetAimRay();
@@ -112,7 +106,6 @@ namespace Aurelion
 			}
 		}
 
-		// Token: 0x060000B3 RID: 179 RVA: 0x00004E04 File Offset: 0x00003004
 		public override void OnExit()
 		{
 			base.OnExit();
@@ -128,40 +121,29 @@ namespace Aurelion
 			AkSoundEngine.StopPlayingID(this.ID);
 		}
 
-		// Token: 0x060000B9 RID: 185 RVA: 0x00004EA6 File Offset: 0x000030A6
 		public override InterruptPriority GetMinimumInterruptPriority()
 		{
 			return InterruptPriority.Skill;
 		}
 
-		// Token: 0x040000AB RID: 171
 		private ChildLocator childLocator;
 
-		// Token: 0x040000AC RID: 172
 		private Transform muzzleTransform;
 
-		// Token: 0x040000AD RID: 173
 		private GameObject fireInstance;
 
-		// Token: 0x040000AE RID: 174
 		private float stopwatch;
 
-		// Token: 0x040000AF RID: 175
 		private float burstStopwatch;
 
-		// Token: 0x040000B0 RID: 176
 		private float attackDelay;
 
-		// Token: 0x040000B1 RID: 177
 		private uint ID;
 
-		// Token: 0x040000B2 RID: 178
 		private Ray aimRay;
 
-		// Token: 0x040000B3 RID: 179
 		private QuaternionPID quat;
 
-		// Token: 0x040000B4 RID: 180
 		private int attackCount = 0;
 	}
 }

@@ -7,11 +7,9 @@ using R2API.Utils;
 
 namespace Aurelion
 {
-	// Token: 0x02000017 RID: 23
 	internal class FlyMain : FlyState
 	{
 
-		// Token: 0x060000B4 RID: 180 RVA: 0x00004B88 File Offset: 0x00002D88
 		public override void OnEnter()
 		{
 			base.OnEnter();
@@ -20,7 +18,6 @@ namespace Aurelion
 			this.torque = Array.Find<VectorPID>(base.gameObject.GetComponents<VectorPID>(), (VectorPID element) => element.customName == "torquePID");
 		}
 
-		// Token: 0x060000B5 RID: 181 RVA: 0x00004BC0 File Offset: 0x00002DC0
 		public override void PerformInputs()
 		{
 			if (base.isAuthority)
@@ -72,8 +69,6 @@ namespace Aurelion
 			}
 		}
 
-		// Token: 0x1700003C RID: 60
-		// (get) Token: 0x060000B6 RID: 182 RVA: 0x00004DE4 File Offset: 0x00002FE4
 		private bool isSprinting
 		{
 			get
@@ -82,8 +77,6 @@ namespace Aurelion
 			}
 		}
 
-		// Token: 0x1700003D RID: 61
-		// (get) Token: 0x060000B7 RID: 183 RVA: 0x00004E04 File Offset: 0x00003004
 		private bool inFlight
 		{
 			get
@@ -92,7 +85,6 @@ namespace Aurelion
 			}
 		}
 
-		// Token: 0x060000B8 RID: 184 RVA: 0x00004E28 File Offset: 0x00003028
 		public override void FixedUpdate()
 		{
 			base.FixedUpdate();
@@ -125,10 +117,8 @@ namespace Aurelion
 			}
 		}
 
-		// Token: 0x040000A9 RID: 169
 		private VectorPID torque;
 
-		// Token: 0x040000AA RID: 170
 		private bool sprintInputReceived;
 	}
 }

@@ -5,11 +5,8 @@ using RoR2;
 
 namespace Aurelion
 {
-	// Token: 0x0200000E RID: 14
 	internal class StarsController : MonoBehaviour
 	{
-		// Token: 0x1700001A RID: 26
-		// (get) Token: 0x0600004E RID: 78 RVA: 0x00003888 File Offset: 0x00001A88
 		private float resetInterval
 		{
 			get
@@ -20,8 +17,6 @@ namespace Aurelion
 			}
 		}
 
-		// Token: 0x1700001B RID: 27
-		// (get) Token: 0x0600004F RID: 79 RVA: 0x000038B8 File Offset: 0x00001AB8
 		private float damageCoefficient
 		{
 			get
@@ -33,8 +28,6 @@ namespace Aurelion
 			}
 		}
 
-		// Token: 0x1700001C RID: 28
-		// (get) Token: 0x06000050 RID: 80 RVA: 0x000038E0 File Offset: 0x00001AE0
 		private float bodyAttackSpeed
 		{
 			get
@@ -43,7 +36,6 @@ namespace Aurelion
 			}
 		}
 
-		// Token: 0x06000055 RID: 85 RVA: 0x00003924 File Offset: 0x00001B24
 		private void Awake()
 		{
 			childLocator = base.gameObject.GetComponent<ChildLocator>();
@@ -63,7 +55,6 @@ namespace Aurelion
 			}
 		}
 
-		// Token: 0x06000056 RID: 86 RVA: 0x00003970 File Offset: 0x00001B70
 		public void Update()
 		{
 			if (this.body)
@@ -75,7 +66,6 @@ namespace Aurelion
 			}
 		}
 
-		// Token: 0x06000059 RID: 89 RVA: 0x00003B78 File Offset: 0x00001D78
 		private OverlapAttack NewOverlapAttack(CharacterBody body, HitBoxGroup hitBox)
 		{
 			OverlapAttack overlapAttack = new OverlapAttack();
@@ -98,7 +88,6 @@ namespace Aurelion
 			return overlapAttack;
 		}
 
-		// Token: 0x0600005A RID: 90 RVA: 0x00003A4C File Offset: 0x00001C4C
 		private void FixedUpdate()
 		{
 			if (this.body && this.childLocator)
@@ -189,67 +178,46 @@ namespace Aurelion
 			}
 		}
 
-		// Token: 0x0400004A RID: 74
 		public CharacterBody body;
 
-		// Token: 0x0400004B RID: 75
 		private ChildLocator childLocator;
 
-		// Token: 0x0400004D RID: 77
 		private float fireFrequency = 60f;
 
-		// Token: 0x0400004E RID: 78
 		public float baseresetInterval = 2.7f;
 
-		// Token: 0x0400004F RID: 79
 		private Vector3 hitboxScale = new Vector3(0.85f, 2f, 0.85f);
 
-		// Token: 0x04000050 RID: 80
 		public Vector3 innerRadiusValue = Vector3.one * 0.75f;
 
-		// Token: 0x04000051 RID: 81
 		public Vector3 outerRadiusValue = Vector3.one * 1.65f;
 
-		// Token: 0x04000052 RID: 82
 		public bool toggle = true;
 
-		// Token: 0x04000053 RID: 83
 		public float baseRadius = 1.5f;
 
-		// Token: 0x04000054 RID: 84
 		public List<HurtBox> victimsStruck = new List<HurtBox>();
 
-		// Token: 0x04000055 RID: 85
 		private GameObject Sphere1;
 
-		// Token: 0x04000056 RID: 86
 		private GameObject Sphere2;
 
-		// Token: 0x04000057 RID: 87
 		private GameObject Sphere3;
 
-		// Token: 0x04000058 RID: 88
 		private HitBoxGroup hitbox1;
 
-		// Token: 0x04000059 RID: 89
 		private HitBoxGroup hitbox2;
 
-		// Token: 0x0400005A RID: 90
 		private HitBoxGroup hitbox3;
 
-		// Token: 0x0400005B RID: 91
 		private OverlapAttack attack1;
 
-		// Token: 0x0400005C RID: 92
 		private OverlapAttack attack2;
 
-		// Token: 0x0400005D RID: 93
 		private OverlapAttack attack3;
 
-		// Token: 0x0400005E RID: 94
 		private float resetTimer;
 
-		// Token: 0x0400005F RID: 95
 		private float fireTimer;
 	}
 }
