@@ -101,7 +101,7 @@ namespace Aurelion
 					procCoefficient = Flamethrower.procCoefficientPerTick,
 					maxDistance = 40f,
 					smartCollision = true,
-					damageType = (DamageType)262144
+					damageType = DamageType.BonusToLowHealth
 				}.Fire();
 			}
 		}

@@ -36,7 +36,7 @@ namespace Aurelion
         public override void Update()
         {
             base.Update();
-            if ((bool)areaIndicator)
+            if (areaIndicator)
             {
                 Ray aimRay = GetAimRay();
                 float maxDistance = 1000f;
@@ -72,7 +72,7 @@ namespace Aurelion
         public override void OnExit()
         {
             base.OnExit();
-            if ((bool)areaIndicator)
+            if (areaIndicator)
             {
                 Destroy(areaIndicator);
             }

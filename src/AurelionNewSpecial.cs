@@ -30,7 +30,7 @@ namespace Aurelion
         public override void Update()
         {
             base.Update();
-            if ((bool)areaIndicator)
+            if (areaIndicator)
             {
                 Ray aimRay = GetAimRay();
                 float maxDistance = 1000f;
@@ -62,7 +62,7 @@ namespace Aurelion
         public override void OnExit()
         {
             base.OnExit();
-            if ((bool)areaIndicator)
+            if (areaIndicator)
             {
                 Destroy(areaIndicator);
             }

@@ -35,7 +35,7 @@ namespace Aurelion
         {
             get
             {
-                if ((bool)behaviour)
+                if (behaviour)
                 {
                     return behaviour.skillOn ? 0 : 5;
                 }
@@ -60,7 +60,7 @@ namespace Aurelion
             // turns it back on.
             rigidbodyMotor.enabled = false;
             rigidbody.velocity = Vector3.zero;
-            if ((bool)inputBank && (bool)rigidbodyDirection)
+            if (inputBank && rigidbodyDirection)
             {
                 blinkVector = rigidbodyDirection.aimDirection;
             }
@@ -87,7 +87,7 @@ namespace Aurelion
             }
             animator.SetTrigger("flight");
             characterBody.isSprinting = true;
-            if ((bool)rigidbody && (bool)rigidbodyDirection)
+            if (rigidbody && rigidbodyDirection)
             {
                 Vector3 velocity = transform.InverseTransformDirection(GetAimRay().direction);
                 Vector3 a = Util.QuaternionSafeLookRotation(velocity, blinkVector).eulerAngles;
@@ -107,7 +107,7 @@ namespace Aurelion
 
             // Before 0.8 s a held jump or utility press cannot cancel, so the button that started
             // flight does not end it at once.
-            if((bool)inputBank && (inputBank.jump.down || inputBank.skill3.down) && base.fixedAge >= 0.8f)
+            if(inputBank && (inputBank.jump.down || inputBank.skill3.down) && base.fixedAge >= 0.8f)
             {
                 outer.SetNextState(new UtilityEnd());
             }

@@ -46,10 +46,10 @@ namespace Aurelion
             delay = baseDelay / (attackSpeedStat + starBonus);
             StartAimMode(GetAimRay());
             Transform modelTransform = base.GetModelTransform();
-            if ((bool)modelTransform)
+            if (modelTransform)
             {
                 childLocator = modelTransform.GetComponent<ChildLocator>();
-                if ((bool)childLocator)
+                if (childLocator)
                 {
                     hitBox = childLocator.FindChild("FireBreath").Find("PrimaryHitbox").gameObject.GetComponent<HitBoxGroup>();
                 }
@@ -71,7 +71,7 @@ namespace Aurelion
         {
             Util.PlayAttackSpeedSound("Aurelion_baCast", base.gameObject, attackSpeedStat);
             Ray aimRay = GetAimRay();
-            if ((bool)muzzleflashEffectPrefab)
+            if (muzzleflashEffectPrefab)
             {
                 EffectManager.SimpleMuzzleFlash(muzzleflashEffectPrefab, base.gameObject, muzzleString, transmit: true);
             }

@@ -26,7 +26,7 @@ namespace Aurelion
             AkSoundEngine.PostEvent(SFX.Aurelion_qCast, characterBody.gameObject);
             Fire();
 
-            if ((bool)base.skillLocator && (bool)base.skillLocator.secondary)
+            if (base.skillLocator && base.skillLocator.secondary)
             {
                 // The override stays on until a later skill2 press removes it in FixedUpdate.
                 base.skillLocator.secondary.SetSkillOverride(base.gameObject, SkillDef, GenericSkill.SkillOverridePriority.Contextual);
@@ -65,7 +65,7 @@ namespace Aurelion
             base.Update();
             // A free-floating star is re-parented while the controller reports the utility as
             // active.
-            if ((bool)controller && (bool)controller.star && controller.star.transform.parent == null)
+            if (controller && controller.star && controller.star.transform.parent == null)
             {
                 if (controller.utilityOn)
                 {
@@ -79,13 +79,13 @@ namespace Aurelion
             base.FixedUpdate();
             // From 0.4 s on, once the override is gone, the state moves to detonation. The press
             // that removes it is handled in the branch below.
-            if (base.fixedAge >= 0.4f && (bool)base.skillLocator && (bool)base.skillLocator.secondary && !base.skillLocator.secondary.HasSkillOverrideOfPriority(GenericSkill.SkillOverridePriority.Contextual))
+            if (base.fixedAge >= 0.4f && base.skillLocator && base.skillLocator.secondary && !base.skillLocator.secondary.HasSkillOverrideOfPriority(GenericSkill.SkillOverridePriority.Contextual))
             {
                 outer.SetNextState(new DetonateSecondary());
             }
-            else if (base.fixedAge >= 0.4f && (bool)inputBank && inputBank.skill2.justPressed)
+            else if (base.fixedAge >= 0.4f && inputBank && inputBank.skill2.justPressed)
             {
-                if ((bool)base.skillLocator && (bool)base.skillLocator.secondary && base.skillLocator.secondary.HasSkillOverrideOfPriority(GenericSkill.SkillOverridePriority.Contextual))
+                if (base.skillLocator && base.skillLocator.secondary && base.skillLocator.secondary.HasSkillOverrideOfPriority(GenericSkill.SkillOverridePriority.Contextual))
                 {
                     base.skillLocator.secondary.UnsetSkillOverride(base.gameObject, SkillDef, GenericSkill.SkillOverridePriority.Contextual);
                 }
@@ -142,7 +142,7 @@ namespace Aurelion
 
         public void Detonate()
         {
-            if ((bool)controller && (bool)controller.star)
+            if (controller && controller.star)
             {
                 controller.Detonate();
             }

@@ -130,7 +130,7 @@ namespace Aurelion
 							// Damage is multiplied by (radius + 0.005 per star) / 10. Radius 12
 							// with 400 stars gives ×1.4. Detonate then applies its own radius / 10
 							// factor.
-							damage.damage *= (impactExplosion.blastRadius + Mathf.Clamp(behaviour ? (float)behaviour.starCount * .005f : 0f, 0f, float.MaxValue)) / 10f;
+							damage.damage *= (impactExplosion.blastRadius + Mathf.Clamp(behaviour ? behaviour.starCount * .005f : 0f, 0f, float.MaxValue)) / 10f;
 						}
 						AkSoundEngine.StopPlayingID(SoundID);
 						AkSoundEngine.PostEvent(SFX.Aurelion_qPop, gameObject);

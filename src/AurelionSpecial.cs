@@ -56,10 +56,10 @@ namespace Aurelion
             direction = aimRay.direction;
             PlayAnimation("FullBody, Override", "Skill4");
             Transform modelTransform = base.GetModelTransform();
-            if ((bool)modelTransform)
+            if (modelTransform)
             {
                 childLocator = modelTransform.GetComponent<ChildLocator>();
-                if ((bool)childLocator)
+                if (childLocator)
                 {
                     pullTransform = childLocator.FindChild("specialPullPosition");
                 }
@@ -110,7 +110,7 @@ namespace Aurelion
         {
             base.FixedUpdate();
             base.characterBody.isSprinting = false;
-            if ((bool)base.characterMotor && (bool)base.characterDirection)
+            if (base.characterMotor && base.characterDirection)
             {
                 base.characterMotor.velocity = Vector3.zero;
                 base.characterDirection.moveVector = direction;
@@ -152,9 +152,9 @@ namespace Aurelion
             // added force never changes whether the bullet stops.
             bool result = BulletAttack.defaultHitCallback(bulletAttack, ref info);
             HealthComponent healthComponent = info.hitHurtBox ? info.hitHurtBox.healthComponent : null;
-            if ((bool)healthComponent && healthComponent.alive && (bool)healthComponent.body)
+            if (healthComponent && healthComponent.alive && healthComponent.body)
             {
-                if ((bool)healthComponent.body.rigidbody)
+                if (healthComponent.body.rigidbody)
                 {
                     // Lighter bodies get the base force; bodies of mass 199 or more get 15 times
                     // as much so the knockback still moves them. The force is along the beam.

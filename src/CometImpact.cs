@@ -68,7 +68,7 @@ namespace Aurelion
 					DamageInfo damageInfo = new DamageInfo();
 					// Damage is 18 × body damage plus 0.05 per star. Body damage 12 with 100 stars
 					// gives 221.
-					damageInfo.damage = body.damage * 18f + (float)collector.starCount * 0.05f;
+					damageInfo.damage = body.damage * 18f + collector.starCount * 0.05f;
 					damageInfo.attacker = owner;
 					damageInfo.inflictor = owner;
 					// The negative factor pushes targets away from the centre.

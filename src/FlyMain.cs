@@ -15,7 +15,7 @@ namespace Aurelion
 			base.OnEnter();
 			// Looks up the VectorPID whose customName is "torquePID". If none exists this stays
 			// null and FixedUpdate skips the gain change.
-			this.torque = Array.Find<VectorPID>(base.gameObject.GetComponents<VectorPID>(), (VectorPID element) => element.customName == "torquePID");
+			this.torque = Array.Find(base.gameObject.GetComponents<VectorPID>(), element => element.customName == "torquePID");
 		}
 
 		public override void PerformInputs()

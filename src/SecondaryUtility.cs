@@ -49,7 +49,7 @@ namespace Aurelion
             // keeps a negative count from shortening the base.
             this.duration = 2f + Mathf.Clamp(behaviour.starCount * 0.005f, 0, float.MaxValue);
             this.modelTransform = base.GetModelTransform();
-            if (!!this.modelTransform)
+            if (this.modelTransform)
             {
                 this.characterModel = this.modelTransform.GetComponent<CharacterModel>();
                 this.hurtboxGroup = modelTransform.GetComponent<HurtBoxGroup>();
@@ -90,7 +90,7 @@ namespace Aurelion
         {
             base.FixedUpdate();
 
-            if (!!controller && !!controller.star)
+            if (controller && controller.star)
             {
                 controller.UpdateSpeedMult(moveSpeedStat);
             }
@@ -100,7 +100,7 @@ namespace Aurelion
             var aimray = GetAimRay();
 
 
-            if ((bool)base.rigidbody && (bool)base.rigidbodyDirection)
+            if (base.rigidbody && base.rigidbodyDirection)
             {
                 // Re-pinning the aim direction each tick keeps the body facing the dash line
                 // whatever the player aims at now.
@@ -118,7 +118,7 @@ namespace Aurelion
                 this.outer.SetNextState(new UtilityEnd());
             }
 
-            if (!!this.inputBank)
+            if (this.inputBank)
             {
                 var hault = this.inputBank.jump.down || this.inputBank.skill3.down;
 
@@ -141,9 +141,9 @@ namespace Aurelion
             // The looping flight sound is stopped by the ID saved in OnEnter; the deactivation
             // sound plays separately.
             AkSoundEngine.StopPlayingID(SoundID);
-            if (!!controller)
+            if (controller)
             {
-                if (!!controller.star)
+                if (controller.star)
                 {
                     controller.Unparent();
                 }
@@ -195,7 +195,7 @@ namespace Aurelion
         /// <summary>
         /// Treated as zero when no passive behaviour component is present.
         /// </summary>
-        public int starCount => !!behaviour ? behaviour.starBuffCount : 0;
+        public int starCount => behaviour ? behaviour.starBuffCount : 0;
 
         public override void OnEnter()
         {

@@ -73,7 +73,7 @@ namespace Aurelion
             var result = UnityEngine.Object.Instantiate(LegacyResourcesAPI.Load<GameObject>("Prefabs/CharacterBodies/CommandoBody").GetComponentInChildren<CharacterModel>().baseRendererInfos[0].defaultMaterial);
             // Emission and normal map are cleared so only the given texture shows at full white
             // tint.
-            if ((bool)result)
+            if (result)
             {
                 result.SetColor("_Color", Color.white);
                 result.SetTexture("_MainTex", tex);
@@ -91,7 +91,7 @@ namespace Aurelion
         public static Material InstantiateMaterial(Color color, Texture tex, Color emColor, float emPower, Texture emTex, float normStr, Texture normTex)
         {
             var result = UnityEngine.Object.Instantiate(LegacyResourcesAPI.Load<GameObject>("Prefabs/CharacterBodies/CommandoBody").GetComponentInChildren<CharacterModel>().baseRendererInfos[0].defaultMaterial);
-            if ((bool)result)
+            if (result)
             {
                 result.SetColor("_Color", color);
                 result.SetTexture("_MainTex", tex);
@@ -117,7 +117,7 @@ namespace Aurelion
                 // RendererInfo is a struct, but defaultMaterial is a reference, so disabling the
                 // keyword changes the shared material itself.
                 CharacterModel.RendererInfo rendererInfo = baseRendererInfos[i];
-                if ((bool)rendererInfo.defaultMaterial && rendererInfo.defaultMaterial.IsKeywordEnabled("DITHER"))
+                if (rendererInfo.defaultMaterial && rendererInfo.defaultMaterial.IsKeywordEnabled("DITHER"))
                 {
                     rendererInfo.defaultMaterial.DisableKeyword("DITHER");
                 }
