@@ -87,16 +87,16 @@ namespace Aurelion
                         // Any other killer (an ally, a monster, the environment's attacker) falls
                         // back to crediting every sphere owner within range. Overlapping spheres
                         // from different owners each grant one stardust for the same death.
-                        var instance = InstanceTracker.GetInstancesList<AurelionGravSphereBehaviour>();
-                        foreach(var instancesInTracker in instance)
+                        var spheres = InstanceTracker.GetInstancesList<AurelionGravSphereBehaviour>();
+                        foreach(var sphere in spheres)
                         {
-                            float distance = Vector3.Distance(instancesInTracker.transform.position, damageReport.victimBody.footPosition);
+                            float distance = Vector3.Distance(sphere.transform.position, damageReport.victimBody.footPosition);
                             // The 12 unit range is measured from the sphere to the victim's feet,
                             // not to its core. An owner that has already been destroyed is
                             // skipped.
-                            if (distance <= 12 && instancesInTracker.owner)
+                            if (distance <= 12 && sphere.owner)
                             {
-                                var body = instancesInTracker.owner.GetComponent<CharacterBody>();
+                                var body = sphere.owner.GetComponent<CharacterBody>();
                                 if (body && body.inventory)
                                 {
                                     body.inventory.GiveItem(Prefabs.star);
@@ -243,20 +243,17 @@ namespace Aurelion
             // is read below.
             orig(self);
 
-            if (self)
+            if (self && self.gameObject)
             {
-                if (self && self.gameObject)
+                // Only Starsurge projectiles, which carry AurelionSecondaryBehaviour, are
+                // recorded. The owner's controller then holds the live star so a recast can
+                // find it. A newer star replaces the reference to an older one.
+                if (self.GetComponent<AurelionSecondaryBehaviour>() && self.owner)
                 {
-                    // Only Starsurge projectiles, which carry AurelionSecondaryBehaviour, are
-                    // recorded. The owner's controller then holds the live star so a recast can
-                    // find it. A newer star replaces the reference to an older one.
-                    if (self.GetComponent<AurelionSecondaryBehaviour>() && self.owner)
+                    var aurelionController = self.owner.GetComponent<AurelionSecondaryController>();
+                    if (aurelionController)
                     {
-                        var aurelionController = self.owner.GetComponent<AurelionSecondaryController>();
-                        if (aurelionController)
-                        {
-                            aurelionController.star = self.gameObject;
-                        }
+                        aurelionController.star = self.gameObject;
                     }
                 }
             }
@@ -319,11 +316,11 @@ namespace Aurelion
             aimOrigin.transform.localRotation = Quaternion.identity;
             aimOrigin.transform.localScale = Vector3.one;
 
-            Transform transform = model.transform;
-            transform.parent = modelBase.transform;
-            transform.localPosition = Vector3.zero;
-            transform.localScale = new Vector3(1f, 1f, 1f);
-            transform.localRotation = Quaternion.identity;
+            Transform modelTransform = model.transform;
+            modelTransform.parent = modelBase.transform;
+            modelTransform.localPosition = Vector3.zero;
+            modelTransform.localScale = new Vector3(1f, 1f, 1f);
+            modelTransform.localRotation = Quaternion.identity;
 
             // SETTING UP PREFABS VALUES
 
@@ -407,7 +404,7 @@ namespace Aurelion
             ModelLocator modelLocator = characterPrefab.GetComponent<ModelLocator>();
             // The model locator must point at the new model and model base. Otherwise the game
             // would keep looking for the destroyed Commando ones.
-            modelLocator.modelTransform = transform;
+            modelLocator.modelTransform = modelTransform;
             modelLocator.modelBaseTransform = modelBase.transform;
             modelLocator.dontReleaseModelOnDeath = false;
             modelLocator.autoUpdateModelTransform = true;
@@ -497,27 +494,24 @@ namespace Aurelion
             LanguageAPI.Add("AURELIONBODY_SKIN03_SKIN_NAME", "Storm Dragon");
             LanguageAPI.Add("AURELIONBODY_SKIN04_SKIN_NAME", "PROJECT");
             LanguageAPI.Add("AURELIONBODY_SKIN05_SKIN_NAME", "Inkshadow");
-            Renderer[] array = renderers;
             // All skins share the same renderer array and base infos. Each one only differs by the
             // child object named in its fourth argument.
-            var aurelionAurelionAshenSkinDef = Utils.CreateNewSkinDefInfo(array, model, "AURELIONBODY_SKIN01_SKIN_NAME", "Skin01", infos);
-            aurelionAurelionAshenSkinDef.UnlockableDef = Achievements.aurelionAshenDef;
-            array = renderers;
-            var aurelionAurelionMechaSkinDef = Utils.CreateNewSkinDefInfo(array, model, "AURELIONBODY_SKIN02_SKIN_NAME", "Skin02", infos);
-            aurelionAurelionMechaSkinDef.UnlockableDef = Achievements.aurelionMechaDef;
-            array = renderers;
-            var aurelionAurelionStormSkinDef = Utils.CreateNewSkinDefInfo(array, model, "AURELIONBODY_SKIN03_SKIN_NAME", "Skin03", infos);
-            aurelionAurelionStormSkinDef.UnlockableDef = Achievements.aurelionStormDef;
+            var ashenSkinDefInfo = Utils.CreateNewSkinDefInfo(renderers, model, "AURELIONBODY_SKIN01_SKIN_NAME", "Skin01", infos);
+            ashenSkinDefInfo.UnlockableDef = Achievements.aurelionAshenDef;
+            var mechaSkinDefInfo = Utils.CreateNewSkinDefInfo(renderers, model, "AURELIONBODY_SKIN02_SKIN_NAME", "Skin02", infos);
+            mechaSkinDefInfo.UnlockableDef = Achievements.aurelionMechaDef;
+            var stormSkinDefInfo = Utils.CreateNewSkinDefInfo(renderers, model, "AURELIONBODY_SKIN03_SKIN_NAME", "Skin03", infos);
+            stormSkinDefInfo.UnlockableDef = Achievements.aurelionStormDef;
             // Skin order is the loadout index. The default must stay first, and reordering changes
             // which skin saved loadouts select.
             skinController.skins = new SkinDef[]
             {
-                LoadoutAPI.CreateNewSkinDef(Utils.CreateNewSkinDefInfo(array, model, "AURELIONBODY_DEFAULT_SKIN_NAME", "Default", infos)),
-                LoadoutAPI.CreateNewSkinDef(aurelionAurelionAshenSkinDef),
-                LoadoutAPI.CreateNewSkinDef(aurelionAurelionMechaSkinDef),
-                LoadoutAPI.CreateNewSkinDef(aurelionAurelionStormSkinDef),
-                LoadoutAPI.CreateNewSkinDef(Utils.CreateNewSkinDefInfo(array, model, "AURELIONBODY_SKIN04_SKIN_NAME", "Skin04", infos)),
-                LoadoutAPI.CreateNewSkinDef(Utils.CreateNewSkinDefInfo(array, model, "AURELIONBODY_SKIN05_SKIN_NAME", "Skin05", infos)),
+                LoadoutAPI.CreateNewSkinDef(Utils.CreateNewSkinDefInfo(renderers, model, "AURELIONBODY_DEFAULT_SKIN_NAME", "Default", infos)),
+                LoadoutAPI.CreateNewSkinDef(ashenSkinDefInfo),
+                LoadoutAPI.CreateNewSkinDef(mechaSkinDefInfo),
+                LoadoutAPI.CreateNewSkinDef(stormSkinDefInfo),
+                LoadoutAPI.CreateNewSkinDef(Utils.CreateNewSkinDefInfo(renderers, model, "AURELIONBODY_SKIN04_SKIN_NAME", "Skin04", infos)),
+                LoadoutAPI.CreateNewSkinDef(Utils.CreateNewSkinDefInfo(renderers, model, "AURELIONBODY_SKIN05_SKIN_NAME", "Skin05", infos)),
             };
 
             // health component
@@ -586,10 +580,10 @@ namespace Aurelion
             director.angularVelocityPID = angularVelocityPID;
             director.torquePID = torquePID;
 
-            RigidbodyMotor motor2 = characterPrefab.AddComponent<RigidbodyMotor>();
-            motor2.rigid = rigidbody;
-            motor2.forcePID = forcePID;
-            motor2.canTakeImpactDamage = false;
+            RigidbodyMotor rigidbodyMotor = characterPrefab.AddComponent<RigidbodyMotor>();
+            rigidbodyMotor.rigid = rigidbody;
+            rigidbodyMotor.forcePID = forcePID;
+            rigidbodyMotor.canTakeImpactDamage = false;
 
             // collider component
             CapsuleCollider collider = characterPrefab.GetComponent<CapsuleCollider>();
@@ -610,24 +604,24 @@ namespace Aurelion
 
             HurtBoxGroup mainHurtboxGroup = model.AddComponent<HurtBoxGroup>();
 
-            List<HurtBox> HurtBoxes = new List<HurtBox>();
+            List<HurtBox> hurtBoxes = new List<HurtBox>();
 
             // Every collider in the model, including inactive ones, becomes a hurtbox on the
             // entityPrecise layer, all sharing the body's health component. Each hurtbox's index
             // equals its position in the group array.
-            var allcolliderfalse = model.GetComponentsInChildren<Collider>(true);
-            for (int i = 0; i < allcolliderfalse.Length; i++)
+            var colliders = model.GetComponentsInChildren<Collider>(true);
+            for (int i = 0; i < colliders.Length; i++)
             {
-                var collider1 = allcolliderfalse[i].gameObject.AddComponent<HurtBox>();
-                collider1.gameObject.layer = LayerIndex.entityPrecise.intVal;
-                collider1.healthComponent = healthComponent;
-                collider1.damageModifier = HurtBox.DamageModifier.Normal;
-                collider1.hurtBoxGroup = mainHurtboxGroup;
-                collider1.indexInGroup = (short)i;
-                collider1.teamIndex = TeamIndex.Player;
-                HurtBoxes.Add(collider1);
+                var hurtBox = colliders[i].gameObject.AddComponent<HurtBox>();
+                hurtBox.gameObject.layer = LayerIndex.entityPrecise.intVal;
+                hurtBox.healthComponent = healthComponent;
+                hurtBox.damageModifier = HurtBox.DamageModifier.Normal;
+                hurtBox.hurtBoxGroup = mainHurtboxGroup;
+                hurtBox.indexInGroup = (short)i;
+                hurtBox.teamIndex = TeamIndex.Player;
+                hurtBoxes.Add(hurtBox);
             }
-            mainHurtboxGroup.hurtBoxes = HurtBoxes.ToArray();
+            mainHurtboxGroup.hurtBoxes = hurtBoxes.ToArray();
             // The main hurtbox relies on the "collider" child having been given a HurtBox in the
             // loop above. Only this one is a bullseye, which matches bullseyeCount.
             mainHurtboxGroup.mainHurtBox = modelCollider.GetComponent<HurtBox>();
@@ -651,20 +645,20 @@ namespace Aurelion
 
             // The breath hitbox hangs from the FireBreath child and is scaled to 12 on every axis,
             // so it follows the mouth and covers a 12 unit cube.
-            GameObject hitbox2 = new GameObject("PrimaryHitbox");
-            hitbox2.transform.SetParent(childLocator.FindChild("FireBreath"));
-            hitbox2.transform.localPosition = Vector3.zero;
-            hitbox2.transform.localRotation = Quaternion.identity;
-            hitbox2.transform.localScale = new Vector3(12, 12, 12);
+            GameObject primaryHitbox = new GameObject("PrimaryHitbox");
+            primaryHitbox.transform.SetParent(childLocator.FindChild("FireBreath"));
+            primaryHitbox.transform.localPosition = Vector3.zero;
+            primaryHitbox.transform.localRotation = Quaternion.identity;
+            primaryHitbox.transform.localScale = new Vector3(12, 12, 12);
 
-            HitBoxGroup hitBoxGroup2 = hitbox2.AddComponent<HitBoxGroup>();
-            HitBox hitBox2 = hitbox2.AddComponent<HitBox>();
-            hitbox2.layer = LayerIndex.projectile.intVal;
+            HitBoxGroup hitBoxGroup = primaryHitbox.AddComponent<HitBoxGroup>();
+            HitBox hitBox = primaryHitbox.AddComponent<HitBox>();
+            primaryHitbox.layer = LayerIndex.projectile.intVal;
 
-            hitBoxGroup2.hitBoxes = new HitBox[] { hitBox2 };
+            hitBoxGroup.hitBoxes = new HitBox[] { hitBox };
             // The group name is how melee attacks look up this hitbox, so it has to match the name
             // the primary state asks for.
-            hitBoxGroup2.groupName = "PrimaryHitbox";
+            hitBoxGroup.groupName = "PrimaryHitbox";
 
             // machine
 
@@ -690,10 +684,10 @@ namespace Aurelion
             starsurgeRecastMachine.customName = "StarsurgeRecast";
             starsurgeRecastMachine.initialStateType = new SerializableEntityStateType(typeof(EntityStates.Idle));
             starsurgeRecastMachine.mainStateType = new SerializableEntityStateType(typeof(EntityStates.Idle));
-            var interruptFLyMachine = characterPrefab.AddComponent<EntityStateMachine>();
-            interruptFLyMachine.customName = "InterruptFlyState";
-            interruptFLyMachine.initialStateType = new SerializableEntityStateType(typeof(BaseState));
-            interruptFLyMachine.mainStateType = new SerializableEntityStateType(typeof(BaseState));
+            var interruptFlyMachine = characterPrefab.AddComponent<EntityStateMachine>();
+            interruptFlyMachine.customName = "InterruptFlyState";
+            interruptFlyMachine.initialStateType = new SerializableEntityStateType(typeof(BaseState));
+            interruptFlyMachine.mainStateType = new SerializableEntityStateType(typeof(BaseState));
 
             // The new machines are appended to the network state machine's list. Machines left out
             // of it would not have their state changes sent between players.
@@ -702,7 +696,7 @@ namespace Aurelion
             list.Add(utilityMachine);
             list.Add(starsurgeMachine);
             list.Add(starsurgeRecastMachine);
-            list.Add(interruptFLyMachine);
+            list.Add(interruptFlyMachine);
             component.stateMachines = list.ToArray();
 
             //add character body to list of bodys
@@ -712,25 +706,25 @@ namespace Aurelion
         #region skills
         private void RegisterStates()
         {
-            ContentAddition.AddEntityState<AurelionMain>(out var test);
-            ContentAddition.AddEntityState<FlyMain>(out test);
+            ContentAddition.AddEntityState<AurelionMain>(out _);
+            ContentAddition.AddEntityState<FlyMain>(out _);
 
-            ContentAddition.AddEntityState<AurelionPrimary>(out test);
-            ContentAddition.AddEntityState<AurelionSecondary>(out test);
-            ContentAddition.AddEntityState<AurelionSecondaryRecast>(out test);
-            ContentAddition.AddEntityState<DetonateSecondary>(out test);
-            ContentAddition.AddEntityState<AurelionUtility>(out test);
-            ContentAddition.AddEntityState<UtilityEnd>(out test);
-            ContentAddition.AddEntityState<AurelionSpecial>(out test);
+            ContentAddition.AddEntityState<AurelionPrimary>(out _);
+            ContentAddition.AddEntityState<AurelionSecondary>(out _);
+            ContentAddition.AddEntityState<AurelionSecondaryRecast>(out _);
+            ContentAddition.AddEntityState<DetonateSecondary>(out _);
+            ContentAddition.AddEntityState<AurelionUtility>(out _);
+            ContentAddition.AddEntityState<UtilityEnd>(out _);
+            ContentAddition.AddEntityState<AurelionSpecial>(out _);
 
-            ContentAddition.AddEntityState<AurelionNewPrimary>(out test);
-            ContentAddition.AddEntityState<AurelionNewSecondary>(out test);
-            ContentAddition.AddEntityState<AurelionNewSecondaryCast>(out test);
-            ContentAddition.AddEntityState<AurelionNewUtility>(out test);
-            ContentAddition.AddEntityState<AurelionNewUtilityFlight>(out test);
-            ContentAddition.AddEntityState<AurelionNewSpecial>(out test);
-            ContentAddition.AddEntityState<AurelionNewSpecialCast>(out test);
-            ContentAddition.AddEntityState<NewSpecialEnd>(out test);
+            ContentAddition.AddEntityState<AurelionNewPrimary>(out _);
+            ContentAddition.AddEntityState<AurelionNewSecondary>(out _);
+            ContentAddition.AddEntityState<AurelionNewSecondaryCast>(out _);
+            ContentAddition.AddEntityState<AurelionNewUtility>(out _);
+            ContentAddition.AddEntityState<AurelionNewUtilityFlight>(out _);
+            ContentAddition.AddEntityState<AurelionNewSpecial>(out _);
+            ContentAddition.AddEntityState<AurelionNewSpecialCast>(out _);
+            ContentAddition.AddEntityState<NewSpecialEnd>(out _);
         }
 
         /// <summary>
@@ -740,9 +734,9 @@ namespace Aurelion
         /// </summary>
         private void SkillSetup()
         {
-            foreach (var skillLocator in characterPrefab.GetComponentsInChildren<GenericSkill>())
+            foreach (var skill in characterPrefab.GetComponentsInChildren<GenericSkill>())
             {
-                UnityEngine.Object.DestroyImmediate(skillLocator);
+                UnityEngine.Object.DestroyImmediate(skill);
             }
 
             PassiveSetup();
