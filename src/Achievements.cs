@@ -24,22 +24,22 @@ namespace Aurelion
 			// "SURVIVORUNLOCKABLE" becomes
 			// "ACHIEVEMENT_AURELION_SURVIVORUNLOCKABLE_UNLOCKABLE_ID", which is the id on
 			// SurvivorChallenge.
-			Achievements.aurelionUnlockDef = Achievements.NewUnlockable<Achievements.SurvivorChallenge>("SURVIVORUNLOCKABLE", Assets.MainAssetBundle.LoadAsset<Sprite>("portraitDefault"), "Broken Shackles", "Visit A Moment, Whole and free Aurelion Sol.");
-			Achievements.aurelionAshenDef = Achievements.NewUnlockable<Achievements.Skin01Challenge>("SKIN01UNLOCKABLE", Assets.MainAssetBundle.LoadAsset<Sprite>("portraitSkin01"), "Aurelion: Mastery", "As Aurelion, beat the game or obliterate on Monsoon.");
-			Achievements.aurelionMechaDef = Achievements.NewUnlockable<Achievements.Skin02Challenge>("SKIN02UNLOCKABLE", Assets.MainAssetBundle.LoadAsset<Sprite>("portraitSkin02"), "Aurelion: Carrier Ship", "As Aurelion, have 10 or more drones at once.");
-			Achievements.aurelionStormDef = Achievements.NewUnlockable<Achievements.Skin03Challenge>("SKIN03UNLOCKABLE", Assets.MainAssetBundle.LoadAsset<Sprite>("portraitSkin03"), "Aurelion: Asserting Dominance", "As Aurelion, defeat Mithrix and Voidling on Monsoon.");
+			aurelionUnlockDef = NewUnlockable<SurvivorChallenge>("SURVIVORUNLOCKABLE", Assets.MainAssetBundle.LoadAsset<Sprite>("portraitDefault"), "Broken Shackles", "Visit A Moment, Whole and free Aurelion Sol.");
+			aurelionAshenDef = NewUnlockable<Skin01Challenge>("SKIN01UNLOCKABLE", Assets.MainAssetBundle.LoadAsset<Sprite>("portraitSkin01"), "Aurelion: Mastery", "As Aurelion, beat the game or obliterate on Monsoon.");
+			aurelionMechaDef = NewUnlockable<Skin02Challenge>("SKIN02UNLOCKABLE", Assets.MainAssetBundle.LoadAsset<Sprite>("portraitSkin02"), "Aurelion: Carrier Ship", "As Aurelion, have 10 or more drones at once.");
+			aurelionStormDef = NewUnlockable<Skin03Challenge>("SKIN03UNLOCKABLE", Assets.MainAssetBundle.LoadAsset<Sprite>("portraitSkin03"), "Aurelion: Asserting Dominance", "As Aurelion, defeat Mithrix and Voidling on Monsoon.");
 		}
 
-		private static UnlockableDef NewUnlockable<T>(string AchievementIdentifier, Sprite Icon, string Title, string Description) where T : BaseAchievement
+		private static UnlockableDef NewUnlockable<T>(string achievementIdentifier, Sprite icon, string title, string description) where T : BaseAchievement
 		{
 			// This prefix builds the name key, the description key and the unlockable id. Changing
 			// it breaks the link to every attribute below.
-			string text = "ACHIEVEMENT_AURELION_";
+			string prefix = "ACHIEVEMENT_AURELION_";
 			UnlockableDef unlockableDef = ScriptableObject.CreateInstance<UnlockableDef>();
-			string langName = text + AchievementIdentifier + "_NAME";
-			string langDesc = text + AchievementIdentifier + "_DESCRIPTION";
-			LanguageAPI.Add(langName, Title);
-			LanguageAPI.Add(langDesc, Description);
+			string langName = prefix + achievementIdentifier + "_NAME";
+			string langDesc = prefix + achievementIdentifier + "_DESCRIPTION";
+			LanguageAPI.Add(langName, title);
+			LanguageAPI.Add(langDesc, description);
 			// The lambda reads the language tables each time it is called, so it follows the
 			// current language. The same text serves both the how-to-unlock string and the
 			// unlocked string.
@@ -49,17 +49,17 @@ namespace Aurelion
 				Language.GetString(langDesc)
 			});
 			// This cachedName is what the achievement attributes refer to as the unlockable id.
-			unlockableDef.cachedName = text + AchievementIdentifier + "_UNLOCKABLE_ID";
+			unlockableDef.cachedName = prefix + achievementIdentifier + "_UNLOCKABLE_ID";
 			unlockableDef.getHowToUnlockString = func;
 			unlockableDef.getUnlockedString = func;
-			unlockableDef.achievementIcon = Icon;
+			unlockableDef.achievementIcon = icon;
 			unlockableDef.sortScore = 200;
 			unlockableDef.hidden = false;
 			ContentAddition.AddUnlockableDef(unlockableDef);
 			return unlockableDef;
 		}
 
-		[RegisterAchievement("AURELION_SURVIVORUNLOCKABLE", "ACHIEVEMENT_AURELION_SURVIVORUNLOCKABLE_UNLOCKABLE_ID", null, typeof(Achievements.SurvivorChallenge.SurvivorChallengeServerAchievement))]
+		[RegisterAchievement("AURELION_SURVIVORUNLOCKABLE", "ACHIEVEMENT_AURELION_SURVIVORUNLOCKABLE_UNLOCKABLE_ID", null, typeof(SurvivorChallenge.SurvivorChallengeServerAchievement))]
 		internal class SurvivorChallenge : BaseAchievement
 		{
 			public override void OnInstall()
@@ -80,7 +80,7 @@ namespace Aurelion
 				public override void OnInstall()
 				{
 					base.OnInstall();
-					On.RoR2.BarrelInteraction.OnInteractionBegin += new On.RoR2.BarrelInteraction.hook_OnInteractionBegin(this.BarrelInteraction_OnInteractionBegin);
+					On.RoR2.BarrelInteraction.OnInteractionBegin += this.BarrelInteraction_OnInteractionBegin;
 				}
 
 				private void BarrelInteraction_OnInteractionBegin(On.RoR2.BarrelInteraction.orig_OnInteractionBegin orig, BarrelInteraction self, Interactor activator)
@@ -99,7 +99,7 @@ namespace Aurelion
 					base.OnUninstall();
 					// Removing the hook with a delegate of the same method on the same instance
 					// detaches it. Without this, the hook keeps firing after uninstall.
-					On.RoR2.BarrelInteraction.OnInteractionBegin -= new On.RoR2.BarrelInteraction.hook_OnInteractionBegin(this.BarrelInteraction_OnInteractionBegin);
+					On.RoR2.BarrelInteraction.OnInteractionBegin -= this.BarrelInteraction_OnInteractionBegin;
 				}
 			}
 		}
@@ -160,7 +160,7 @@ namespace Aurelion
 				// Only changes to a group owned by the local user's master are counted.
 				if (minion.group.ownerId == netId)
 				{
-					float num = 0f;
+					int mechanicalCount = 0;
 					MinionOwnership.MinionGroup minionGroup = MinionOwnership.MinionGroup.FindGroup(netId);
 					if (minionGroup != null && minionGroup.members != null)
 					{
@@ -168,21 +168,21 @@ namespace Aurelion
 						{
 							if (minionOwnership)
 							{
-								CharacterMaster component = minionOwnership.GetComponent<CharacterMaster>();
-								if (component)
+								CharacterMaster minionMaster = minionOwnership.GetComponent<CharacterMaster>();
+								if (minionMaster)
 								{
-									CharacterBody body = component.GetBody();
+									CharacterBody body = minionMaster.GetBody();
 									// Only bodies with the Mechanical flag are counted.
 									if (body && (body.bodyFlags & CharacterBody.BodyFlags.Mechanical) != 0)
 									{
-										num += 1f;
+										mechanicalCount++;
 									}
 								}
 							}
 						}
 						// Grants once ten or more such minions are counted, and only while the
 						// local body is the required one.
-						if (num >= 10f && base.meetsBodyRequirement)
+						if (mechanicalCount >= 10 && base.meetsBodyRequirement)
 						{
 							base.Grant();
 						}
@@ -219,11 +219,11 @@ namespace Aurelion
 				{
 					// This flag is never cleared here. Once set, the second kill can come at any
 					// later point while this instance is installed.
-					this.BrotherKilled = true;
+					this.brotherKilled = true;
 				}
 				// The Voidling final-phase death grants only after the Mithrix kill has set the
 				// flag.
-				if (report.victimBody && report.victimBody.name.Contains("MiniVoidRaidCrabBodyPhase3") && base.meetsBodyRequirement && this.BrotherKilled)
+				if (report.victimBody && report.victimBody.name.Contains("MiniVoidRaidCrabBodyPhase3") && base.meetsBodyRequirement && this.brotherKilled)
 				{
 					base.Grant();
 				}
@@ -235,7 +235,7 @@ namespace Aurelion
 				GlobalEventManager.onCharacterDeathGlobal -= this.GlobalEventManager_onCharacterDeathGlobal;
 			}
 
-			private bool BrotherKilled;
+			private bool brotherKilled;
 		}
 	}
 }

@@ -12,11 +12,10 @@ namespace Aurelion
 
 		void Start()
 		{
-			Animation anims = GetComponent<Animation>();
-			anim = anims;
-			foreach (AnimationState anim in anims)
+			anim = GetComponent<Animation>();
+			foreach (AnimationState state in anim)
             {
-				time = anim.length / 2;
+				time = state.length / 2;
 			}
 		}
 		/// <summary>
@@ -27,9 +26,9 @@ namespace Aurelion
 		{
 			if (anim)
 			{
-				foreach (AnimationState anim in anim)
+				foreach (AnimationState state in anim)
 				{
-					anim.time = time;
+					state.time = time;
 				}
 			}
 		}

@@ -67,18 +67,18 @@ namespace Aurelion
         void ApplyDebuff()
         {
             if (!radialForce) return;
-            List<HurtBox> result = HG.CollectionPool<HurtBox, List<HurtBox>>.RentCollection();
-            radialForce.SearchForTargets(result);
-            foreach (HurtBox i in result)
+            List<HurtBox> hurtBoxes = HG.CollectionPool<HurtBox, List<HurtBox>>.RentCollection();
+            radialForce.SearchForTargets(hurtBoxes);
+            foreach (HurtBox hurtBox in hurtBoxes)
             {
-                if (i.healthComponent && i.healthComponent.body && NetworkServer.active)
+                if (hurtBox.healthComponent && hurtBox.healthComponent.body && NetworkServer.active)
                 {
                     // This runs every physics step, so the 0.3 s buff lapses shortly after a
                     // target leaves the radius. Only the server applies it.
-                    i.healthComponent.body.AddTimedBuff(Prefabs.grav, 0.3f);
+                    hurtBox.healthComponent.body.AddTimedBuff(Prefabs.grav, 0.3f);
                 }
             }
-            HG.CollectionPool<HurtBox, List<HurtBox>>.ReturnCollection(result);
+            HG.CollectionPool<HurtBox, List<HurtBox>>.ReturnCollection(hurtBoxes);
         }
 
         void OnDisable()

@@ -33,19 +33,19 @@ namespace Aurelion
 
         internal static LoadoutAPI.SkinDefInfo CreateNewSkinDefInfo(Renderer[] childList, GameObject rootObject, string skinName, string objectToEnable, CharacterModel.RendererInfo[] rendererInfos)
         {
-            var itemDisplay = new LoadoutAPI.SkinDefInfo();
-            itemDisplay.BaseSkins = System.Array.Empty<SkinDef>();
-            itemDisplay.MinionSkinReplacements = new SkinDef.MinionSkinReplacement[0];
-            itemDisplay.ProjectileGhostReplacements = new SkinDef.ProjectileGhostReplacement[0];
+            var skinDefInfo = new LoadoutAPI.SkinDefInfo();
+            skinDefInfo.BaseSkins = System.Array.Empty<SkinDef>();
+            skinDefInfo.MinionSkinReplacements = new SkinDef.MinionSkinReplacement[0];
+            skinDefInfo.ProjectileGhostReplacements = new SkinDef.ProjectileGhostReplacement[0];
 
-            List<SkinDef.GameObjectActivation> GameObjectActivations = new List<SkinDef.GameObjectActivation>();
+            List<SkinDef.GameObjectActivation> gameObjectActivations = new List<SkinDef.GameObjectActivation>();
 
             foreach (Renderer child in childList)
             {
                 // Substring match, so every renderer whose name contains objectToEnable is
                 // switched on and all others off; an empty objectToEnable matches every renderer.
                 bool shouldEnable = child.name.Contains(objectToEnable);
-                GameObjectActivations.Add(
+                gameObjectActivations.Add(
                      new SkinDef.GameObjectActivation()
                      {
                          gameObject = child.gameObject,
@@ -53,17 +53,17 @@ namespace Aurelion
                      });
             }
 
-            itemDisplay.GameObjectActivations = GameObjectActivations.ToArray();
+            skinDefInfo.GameObjectActivations = gameObjectActivations.ToArray();
             // Icon is found by naming convention: "portrait" followed by the enabled object name.
-            itemDisplay.Icon = Assets.MainAssetBundle.LoadAsset<Sprite>("portrait" + objectToEnable);
-            itemDisplay.MeshReplacements = new SkinDef.MeshReplacement[0];
-            itemDisplay.Name = skinName;
-            itemDisplay.NameToken = skinName;
-            itemDisplay.RendererInfos = rendererInfos;
-            itemDisplay.RootObject = rootObject;
-            itemDisplay.UnlockableDef = null;
+            skinDefInfo.Icon = Assets.MainAssetBundle.LoadAsset<Sprite>("portrait" + objectToEnable);
+            skinDefInfo.MeshReplacements = new SkinDef.MeshReplacement[0];
+            skinDefInfo.Name = skinName;
+            skinDefInfo.NameToken = skinName;
+            skinDefInfo.RendererInfos = rendererInfos;
+            skinDefInfo.RootObject = rootObject;
+            skinDefInfo.UnlockableDef = null;
 
-            return itemDisplay;
+            return skinDefInfo;
         }
 
         public static Material InstantiateMaterial(Texture tex)
@@ -82,8 +82,6 @@ namespace Aurelion
                 result.SetTexture("_EmTex", null);
                 result.SetFloat("_NormalStrength", 1);
                 result.SetTexture("_NormalTex", null);
-
-                return result;
             }
             return result;
         }
@@ -100,7 +98,6 @@ namespace Aurelion
                 result.SetTexture("_EmTex", emTex);
                 result.SetFloat("_NormalStrength", normStr);
                 result.SetTexture("_NormalTex", normTex);
-                return result;
             }
             return result;
         }
