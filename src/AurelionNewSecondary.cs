@@ -53,7 +53,7 @@ namespace Aurelion
                 {
                     // On a miss the indicator floats 1000 units along the aim direction and keeps
                     // its previous orientation.
-                    areaIndicator.transform.position = base.transform.position + aimRay.direction * 1000f;
+                    areaIndicator.transform.position = base.transform.position + aimRay.direction * maxDistance;
                 }
 
                 if (state != null)
@@ -63,7 +63,7 @@ namespace Aurelion
             }
 
             // Releasing the button or the two-second timeout switches state, only on the authority.
-            if (base.isAuthority && (base.fixedAge >= 2f || !base.inputBank.skill2.down))
+            if (base.isAuthority && (base.fixedAge >= duration || !base.inputBank.skill2.down))
             {
                 outer.SetNextState(this.state);
             }

@@ -43,7 +43,7 @@ namespace Aurelion
                 }
                 else
                 {
-                    areaIndicator.transform.position = base.transform.position + aimRay.direction * 1000f;
+                    areaIndicator.transform.position = base.transform.position + aimRay.direction * maxDistance;
                 }
 
                 if (state != null)
@@ -53,7 +53,7 @@ namespace Aurelion
             }
 
             // A released button or the two-second timeout exits, only on the authority.
-            if (base.isAuthority && (base.fixedAge >= 2f || !base.inputBank.skill4.down))
+            if (base.isAuthority && (base.fixedAge >= duration || !base.inputBank.skill4.down))
             {
                 outer.SetNextState(this.state);
             }

@@ -90,14 +90,14 @@ namespace Aurelion
             if (rigidbody && rigidbodyDirection)
             {
                 Vector3 velocity = transform.InverseTransformDirection(GetAimRay().direction);
-                Vector3 a = Util.QuaternionSafeLookRotation(velocity, blinkVector).eulerAngles;
-                animator.SetFloat("yVector", a.y);
+                Vector3 angles = Util.QuaternionSafeLookRotation(velocity, blinkVector).eulerAngles;
+                animator.SetFloat("yVector", angles.y);
 
                 // Velocity is added every tick, so the speed keeps building. Move speed is clamped
                 // to 1–41.5 before the coefficient of 5 is applied.
-                Vector3 vector7 = blinkVector * (Mathf.Clamp(moveSpeedStat, 1f, 41.5f) * speedCoefficient * Time.fixedDeltaTime);
-                vector7 += inputBank.moveVector;
-                rigidbody.velocity += vector7;
+                Vector3 thrust = blinkVector * (Mathf.Clamp(moveSpeedStat, 1f, 41.5f) * speedCoefficient * Time.fixedDeltaTime);
+                thrust += inputBank.moveVector;
+                rigidbody.velocity += thrust;
             }
 
             if (base.fixedAge >= duration + stopTime && base.isAuthority)

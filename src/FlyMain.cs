@@ -93,20 +93,20 @@ namespace Aurelion
 				// The OR latches sprint. A single press keeps sprint requested for the rest of
 				// this state, because nothing here clears it.
 				this.sprintInputReceived |= this.inputBank.sprint.down;
-				bool flag = this.sprintInputReceived;
+				bool sprinting = this.sprintInputReceived;
 				// Sprint is dropped at a move vector magnitude of 0.5 or less, so hovering in
 				// place never counts as sprinting.
 				if (this.rigidbodyMotor.moveVector.magnitude <= 0.5f)
 				{
-					flag = false;
+					sprinting = false;
 				}
-				this.characterBody.isSprinting = flag;
+				this.characterBody.isSprinting = sprinting;
 			}
 			if (this.modelAnimator)
 			{
-				Vector3 a = this.inputBank ? this.inputBank.moveVector : Vector3.zero;
-				bool flag2 = a != Vector3.zero && this.characterBody.moveSpeed > Mathf.Epsilon;
-				this.modelAnimator.SetBool("isMoving", flag2);
+				Vector3 moveVector = this.inputBank ? this.inputBank.moveVector : Vector3.zero;
+				bool isMoving = moveVector != Vector3.zero && this.characterBody.moveSpeed > Mathf.Epsilon;
+				this.modelAnimator.SetBool("isMoving", isMoving);
 				this.modelAnimator.SetBool("isSprinting", this.isSprinting);
 			}
 			if (this.torque)

@@ -7,17 +7,13 @@ using R2API.Utils;
 
 namespace Aurelion
 {
+	/// <summary>
+	/// Holds Wwise event IDs passed to AkSoundEngine.PostEvent by the skill states. Each number
+	/// must match the event ID in the loaded sound bank. A field can be renamed, but its value
+	/// must stay as it is. Every member is static, so no instance is ever needed.
+	/// </summary>
 	internal class SFX
 	{
-		/// <summary>
-		/// Holds Wwise event IDs passed to AkSoundEngine.PostEvent by the skill states. Each number
-		/// must match the event ID in the loaded sound bank. A field can be renamed, but its value
-		/// must stay as it is. Every member is static, so no instance is ever needed.
-		/// </summary>
-		public SFX()
-		{
-		}
-
 		public static readonly uint Aurelion_eCast = 279715959U;
 
 		public static readonly uint Aurelion_qCast = 473854051U;

@@ -120,11 +120,11 @@ namespace Aurelion
 
             if (this.inputBank)
             {
-                var hault = this.inputBank.jump.down || this.inputBank.skill3.down;
+                var cancelPressed = this.inputBank.jump.down || this.inputBank.skill3.down;
 
                 // Jump or the utility key only cancels after 0.8 seconds, so the same press that
                 // started the skill cannot end it at once.
-                if (stopwatch >= 0.8f & hault)
+                if (stopwatch >= 0.8f & cancelPressed)
                 {
                     this.outer.SetNextState(new UtilityEnd());
                 }

@@ -13,7 +13,7 @@ namespace Aurelion
 			{
 				// Attack speed shortens the window between hit resets. For example, 2.7 s at
 				// attack speed 1.5 gives 1.8 s. Without a body the base value is used.
-				return this.body ? (this.baseresetInterval / this.body.attackSpeed) : this.baseresetInterval;
+				return this.body ? (this.baseResetInterval / this.body.attackSpeed) : this.baseResetInterval;
 			}
 		}
 
@@ -45,12 +45,12 @@ namespace Aurelion
 		{
 			if (this.body)
 			{
-				StarsAttachment component = this.body.GetComponent<StarsAttachment>();
+				StarsAttachment attachment = this.body.GetComponent<StarsAttachment>();
 				// Registers this controller on the body's StarsAttachment unless it already points
 				// here.
-				if (component && (component.controller == null || component.controller != this))
+				if (attachment && (attachment.controller == null || attachment.controller != this))
 				{
-					component.controller = this;
+					attachment.controller = this;
 				}
 			}
 		}
@@ -184,7 +184,7 @@ namespace Aurelion
 
 		private float fireFrequency = 60f;
 
-		public float baseresetInterval = 2.7f;
+		public float baseResetInterval = 2.7f;
 
 		private Vector3 hitboxScale = new Vector3(0.85f, 2f, 0.85f);
 
