@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests
 {
-    // Jobs 5-8 and 11-13: the survivor's attacks, through the plug-in as loaded.
+    // The survivor's attacks, through the plug-in as loaded.
     public class CombatTests
     {
         static CharacterBody Monster(string name, float x, float y, float z, float hp = 5000) => Game.Host.Monster(name, new Vector3(x, y, z), hp);

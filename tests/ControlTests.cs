@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests
 {
-    // Jobs 2-4, 9, 10, 14, 16: flight, the two passives, the two utilities, character select and skins, the monster copy.
+    // Flight, the two passives, the two utilities, character select and skins, the monster copy.
     public class ControlTests
     {
         static Component Mod(Component c, string type) => c.GetComponent(Game.Host.Mod.GetType("Aurelion." + type));
